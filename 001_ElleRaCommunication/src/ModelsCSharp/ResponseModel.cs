@@ -1,0 +1,11 @@
+using System.Net;
+
+namespace ElleRa.API.Models
+{
+    public class ResponseModel
+    {
+        public HttpStatusCode Status { get; set; }
+
+        public string Data { get; set; }
+    }
+}

@@ -1,0 +1,53 @@
+using System.Linq;
+using Melvitia.VisionDataModel;
+using System.Windows.Threading;
+using Melvitia.RecordCodecs;
+using Melvitia.RecordDataTypes;
+using Melvitia.Record.RecordGUI.Models;
+using Melvitia.Record.RecordGUI.ViewModels;
+using Melvitia.Record.RecordGUI.Models.RSLogger;
+using Melvitia.Record.RecordGUI.ViewModels.RSLogger;
+using Melvitia.Record.RecordGUI.Views;
+using Melvitia.Turtle.ControlLibrary.Wrappers;
+using Melvitia.Turtle.ControlLibrary.ProgressGUI.Controller;
+
+namespace Melvitia.Record.RecordGUI
+{
+  /// <summary>
+  /// This is the controller for a RSLogger.
+  /// This Class inherits from the basic RecordGUIController
+  /// </summary>
+  public class RecordGUIRSLoggerController : RecordGUIController
+  {
+    #region Constructor
+    /// <summary>
+    /// THis is the default constructor, doesn't do nothing special other than setting up the minimum we need to work.
+    /// </summary>
+    /// <param name="recordData"></param>
+    /// <param name="mainDispatcher"></param>
+    /// <param name="sourceName"></param>
+    /// <param name="aVisionData"></param>
+    /// <param name="commandStateProgressWrapper"></param>
+    /// <param name="dataFolderPath"></param>
+    public RecordGUIRSLoggerController(RecordData recordData, Dispatcher mainDispatcher, string sourceName, VisionDataModel.VisionDataModel aVisionData, CommandStateProgressWrapper commandStateProgressWrapper, string dataFolderPath)
+                                : base(recordData, mainDispatcher, sourceName, aVisionData, commandStateProgressWrapper, dataFolderPath)
+    {
+    }
+    #endregion
+
+    #region Create Model, View and Presenter
+    /// <summary>
+    /// This code will take care of creation of the Model.
+    /// </summary>
+    /// <param name="recordData">The data object containing the details about the trace.</param>
+    /// <param name="sourceName">The name of the trace</param>
+    /// <param name="aVisionData">A link to editable data stored in memory.</param>
+    /// <returns></returns>
+    protected override RecordModel CreateDependentRecordModel(RecordData recordData, string sourceName, VisionDataModel.VisionDataModel aVisionData)
+    {
+      return new RecordRSLoggerModel(recordData, sourceName, aVisionData);
+    }
+    #endregion
+
+  }
+}

@@ -1,0 +1,16 @@
+using Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs;
+using Melvitia.Record.RecordGUI.ViewModels.TestViewModels.ProbesSettingsTabitems;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+
+namespace Melvitia.Record.RecordGUI.Views.GraphViews.Graphs
+{
+    public partial class RecordDataGraphAllInOneBinar : UserControl
+    {
+        public RecordDataGraphAllInOneBinar()
+        {
+            InitializeComponent();
+        }
+    }
+}
