@@ -98,9 +98,10 @@ namespace ElleRa.API.Common
                 httpRequestMessage.Headers.Authorization = new AuthenticationHeaderValue("bearer", token);
             }
 
+            string payload = body != null ? JsonConvert.SerializeObject(body) : null;
             if (body != null)
             {
-                httpRequestMessage.Content = new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");
+                httpRequestMessage.Content = new StringContent(payload, Encoding.UTF8, "application/json");
             }
 
             var result = client.SendAsync(httpRequestMessage).Result;
@@ -109,6 +110,7 @@ namespace ElleRa.API.Common
             {
                 MethodType = httpMethod.Method,
                 MethodName = actionApi,
+                Payload = payload,
                 Response = new ResponseModel
                 {
                     Status = result.StatusCode,
