@@ -1,4 +1,3 @@
-using Melvitia.Configuration.Conversion;
 using Melvitia.GUICompoment.MVVMCommon;
 using Melvitia.Record.RecordDataTypes.DataGridModels;
 using Melvitia.Record.RecordDataTypes.DataGridModels.Columns;

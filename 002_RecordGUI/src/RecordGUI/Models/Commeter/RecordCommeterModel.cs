@@ -7,7 +7,6 @@ using Melvitia.VisionDataModel;
 using Melvitia.Record.RecordDataTypes;
 using Melvitia.Record.RecordDataTypes.DataGridModels;
 using Melvitia.Record.RecordDataTypes.DataGridModels.Columns;
-using Melvitia.Record.RecordDataTypes.DataGridModels.Rows;
 using Melvitia.Record.RecordDataTypes.DataGridModels.Samples;
 using Channel = Melvitia.RecordCodecs.Channel;
 using Device = Melvitia.Record.RecordDataTypes.DataGridModels.Device;
@@ -55,6 +54,24 @@ namespace Melvitia.Record.RecordGUI.Models.Commeter
 
             PreparedRecordData = new CommonModel(commeterHeader, CreateDataGridSource(commeterHeader, null),
                 RecordData.MinDateTime, RecordData.MaxDateTime, false);
+        }
+
+        protected override List<Object[]> CreateDataGridSource(Header header, FilterModel filterData)
+        {
+            SortedDictionary<DateTime, Object[]> rows = new SortedDictionary<DateTime, Object[]>();
+            foreach (dynamic item in PrepareData(header, filterData, out _))
+            {
+                RecordSample sample = item.HelpSample;
+                Int32 channelId = item.DeviceID;
+                Int32 index = header.Device.Columns.FindIndex(c => c is GridChannel && (c as GridChannel).MergeChannels.Contains(channelId));
+                Sample cell = index < 0 ? null : ConvertData.ConvertRecordSampleToGridSample(sample, header.Device.Columns[index] as GridChannel);
+                if (cell == null) continue;
+                if (!rows.ContainsKey(sample.DateTime))
+                    rows.Add(sample.DateTime, new Object[header.Device.Columns.Count]);
+                rows[sample.DateTime][0] = new DateTimeCell(sample.DateTime);
+                rows[sample.DateTime][index] = cell;
+            }
+            return rows.Values.ToList();
         }
 
         private IEnumerable<Object> PrepareData(Header header, FilterModel filterData, out Boolean isFirstRow)

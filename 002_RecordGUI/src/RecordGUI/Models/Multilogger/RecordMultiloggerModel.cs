@@ -1,4 +1,3 @@
-using Melvitia.Record.RecordGUI.Models.GraphModels;
 using Melvitia.RecordCodecs;
 using Melvitia.VisionDataModel;
 using System;

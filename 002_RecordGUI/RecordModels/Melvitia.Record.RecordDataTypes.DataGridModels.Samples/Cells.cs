@@ -1,0 +1,143 @@
+using System;
+using System.Globalization;
+using Melvitia.Utils.ConvertUtils;
+
+namespace Melvitia.Record.RecordDataTypes.DataGridModels.Samples
+{
+    /// <summary>
+    /// Cell of the record's table.
+    /// </summary>
+    public abstract class Cell
+    {
+        /// <summary>
+        /// The recording was interrupted just before this cell.
+        /// </summary>
+        public bool Interrupt { get; internal set; }
+    }
+
+    /// <summary>
+    /// Time of a row; always the first cell.
+    /// </summary>
+    public class DateTimeCell : Cell
+    {
+        public DateTime DateTime { get; }
+
+        public DateTimeCell(DateTime dateTime)
+        {
+            DateTime = dateTime;
+        }
+
+        public override string ToString()
+        {
+            return DateTime.ToString("dd.MM.yyyy HH:mm:ss");
+        }
+    }
+
+    /// <summary>
+    /// Cell of a channel at the row's time.
+    /// </summary>
+    public abstract class Sample : Cell
+    {
+    }
+
+    /// <summary>
+    /// Cell of a measured channel with its alarm states.
+    /// </summary>
+    public abstract class SampleWithAlarms : Sample
+    {
+        /// <summary>
+        /// Alarm limits are configured for the channel.
+        /// </summary>
+        public bool ExistAlarms { get; internal set; }
+        public bool Alarm1State { get; internal set; }
+        public bool Alarm2State { get; internal set; }
+    }
+
+    public class AnalogSample : SampleWithAlarms
+    {
+        public FloatWithState Value { get; }
+        public byte QuantityDecs { get; }
+
+        public AnalogSample(FloatWithState value, byte quantityDecs)
+        {
+            Value = value;
+            QuantityDecs = quantityDecs;
+        }
+
+        public override string ToString()
+        {
+            return ValueToString(Value);
+        }
+
+        /// <summary>
+        /// The value with its decimals, or the text of its state.
+        /// </summary>
+        protected string ValueToString(FloatWithState value)
+        {
+            switch (value.State)
+            {
+                case FloatStateEnum.OK:
+                    return value.Value.ToString("F" + QuantityDecs, CultureInfo.CurrentCulture);
+                case FloatStateEnum.Overflow:
+                    return "Overflow";
+                case FloatStateEnum.Underflow:
+                    return "Underflow";
+                default:
+                    return "Error " + (int)value.Value;
+            }
+        }
+    }
+
+    public class AnalogAverageSample : AnalogSample
+    {
+        public FloatWithState ValueMin { get; }
+        public FloatWithState ValueMax { get; }
+
+        public AnalogAverageSample(FloatWithState value, FloatWithState valueMin, FloatWithState valueMax, byte quantityDecs)
+            : base(value, quantityDecs)
+        {
+            ValueMin = valueMin;
+            ValueMax = valueMax;
+        }
+
+        public override string ToString()
+        {
+            return $"{ValueToString(Value)} ({ValueToString(ValueMin)} .. {ValueToString(ValueMax)})";
+        }
+    }
+
+    public class BinarySample : SampleWithAlarms
+    {
+        public bool State { get; }
+        public string StateTitle { get; }
+
+        public BinarySample(bool state, string stateTitle)
+        {
+            State = state;
+            StateTitle = stateTitle;
+        }
+
+        public override string ToString()
+        {
+            return StateTitle;
+        }
+    }
+
+    /// <summary>
+    /// Text of an interruption of the recording.
+    /// </summary>
+    public class InterruptSample : Sample
+    {
+        public string Description { get; }
+
+        public InterruptSample(string description)
+        {
+            Description = description;
+        }
+
+        public override string ToString()
+        {
+            return Description;
+        }
+    }
+}

@@ -1,0 +1,30 @@
+namespace Melvitia.Utils.ConvertUtils
+{
+    /// <summary>
+    /// State of a measured value. When it is not OK, the value holds the code of the state.
+    /// </summary>
+    public enum FloatStateEnum
+    {
+        OK = 0,
+        Valid = OK,
+        Overflow = 1,
+        Underflow = 2,
+        Error = 3,
+        FTESensorType = 4
+    }
+
+    /// <summary>
+    /// Measured value with its state.
+    /// </summary>
+    public struct FloatWithState
+    {
+        public float Value { get; }
+        public FloatStateEnum State { get; }
+
+        public FloatWithState(float value, FloatStateEnum state = FloatStateEnum.OK)
+        {
+            Value = value;
+            State = state;
+        }
+    }
+}
