@@ -5,7 +5,6 @@ using Abt.Controls.SciChart.Visuals;
 using Abt.Controls.SciChart.Visuals.Axes;
 using Abt.Controls.SciChart.Visuals.RenderableSeries;
 using Melvitia.GUICompoment.MVVMCommon;
-using Melvitia.Record.RecordCodecs.Model;
 using Melvitia.Record.RecordGUI.Models;
 using Melvitia.Record.RecordGUI.Models.GraphModels;
 using Melvitia.Record.RecordGUI.Resources;

@@ -1,5 +1,4 @@
 using Abt.Controls.SciChart.ChartModifiers;
-using Abt.Controls.SciChart.Visuals.Events;
 using System;
 using System.Windows;
 

@@ -298,8 +298,8 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
         public RelayCommand SetMinDateCommand { get; private set; }
         public RelayCommand SetMaxDateCommand { get; private set; }
 
-        public RelayCommand SaveTemplateCommand { private get; set; }
-        public RelayCommand LoadTemplateCommand { private get; set; }
+        public RelayCommand SaveTemplateCommand { get; set; }
+        public RelayCommand LoadTemplateCommand { get; set; }
         #region Time chart filter
         private bool isEnabledApplyFilter;
         private DateTime startDate;

@@ -1,6 +1,4 @@
 using Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs;
-using Melvitia.Record.RecordGUI.ViewModels.ProbesSettingsViewModels;
-using Melvitia.Record.RecordGUI.ViewModels.TestViewModels.ProbesSettingsTabitems;
 using System;
 using System.Collections.Generic;
 using System.Windows;

@@ -1,7 +1,5 @@
-using Melvitia.Record.RecordGUI.Model;
 using Melvitia.Record.RecordGUI.ViewModels;
 using Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs;
-using Melvitia.Record.RecordGUI.ViewModels.TestViewModels.ProbesSettingsTabitems;
 using Melvitia.Record.RecordGUI.Views.GraphViews;
 using System;
 using System.Collections.Generic;

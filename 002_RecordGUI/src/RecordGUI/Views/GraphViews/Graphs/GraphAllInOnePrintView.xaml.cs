@@ -2,14 +2,9 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using Melvitia.Record.RecordGUI;
-using Melvitia.Record.RecordGUI.Model;
-using Melvitia.Record.RecordGUI.Util;
 using Melvitia.Record.RecordGUI.ViewModels;
 using Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs;
 using Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Settings;
-using Melvitia.Record.RecordGUI.ViewModels.PrintViewModel;
-using Melvitia.Record.RecordGUI.ViewModels.TestViewModels;
-using Melvitia.Record.RecordGUI.ViewModels.TestViewModels.AIO;
 using Microsoft.Win32;
 
 namespace Melvitia.Record.RecordGUI.Views.GraphViews.Graphs

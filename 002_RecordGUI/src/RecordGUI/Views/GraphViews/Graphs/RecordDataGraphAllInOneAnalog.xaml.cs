@@ -1,5 +1,4 @@
 using Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs;
-using Melvitia.Record.RecordGUI.ViewModels.TestViewModels.ProbesSettingsTabitems;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,16 +1,10 @@
 using Melvitia.GUICompoment.MVVMCommon;
-using Melvitia.Record.RecordCodecs;
-using Melvitia.Record.RecordCodecs.Model;
-using Melvitia.Record.RecordGUI.Behaviour;
 using Melvitia.Record.RecordGUI.Models;
 using Melvitia.Record.RecordGUI.Models.GraphModels;
 using Melvitia.Record.RecordGUI.Resources;
-using Melvitia.Record.RecordGUI.UserControlDialog;
-using Melvitia.Record.RecordGUI.Views.Controls;
 using Melvitia.Record.RecordGUI.Views.GraphViews.Graphs;
 using Melvitia.Turtle.ControlLibrary.Colors.Graph;
 using Microsoft.Win32;
-using ReadWriteCsv;
 using System;
 using System.Windows;
 using System.Windows.Controls;

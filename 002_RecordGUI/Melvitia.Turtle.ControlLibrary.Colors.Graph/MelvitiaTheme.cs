@@ -1,0 +1,23 @@
+using System.Windows;
+using System.Windows.Media;
+
+namespace Melvitia.Turtle.ControlLibrary.Colors.Graph
+{
+    /// <summary>
+    /// The "Melvitia" chart theme: the brushes that the charts use.
+    /// </summary>
+    public class MelvitiaTheme : ResourceDictionary
+    {
+        public MelvitiaTheme()
+        {
+            Add("AllInOneRolloverLineColor", Frozen(Color.FromRgb(0x40, 0x40, 0x40)));
+        }
+
+        private static SolidColorBrush Frozen(Color color)
+        {
+            SolidColorBrush brush = new SolidColorBrush(color);
+            brush.Freeze();
+            return brush;
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using System.Globalization;
+using System.Windows.Data;
+
+namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
+{
+    /// <summary>
+    /// Shows a series' Y axis id as "is on the second Y axis" ("y2ax") and back ("yax").
+    /// </summary>
+    public class YAxisIdToBoolConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return (value as string) == "y2ax";
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return (bool)value ? "y2ax" : "yax";
+        }
+    }
+}
