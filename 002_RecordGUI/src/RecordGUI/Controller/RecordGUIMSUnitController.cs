@@ -2,24 +2,15 @@ using System.Linq;
 using Melvitia.VisionDataModel;
 using System.Windows.Threading;
 using Melvitia.RecordCodecs;
-using Melvitia.RecordDataTypes;
 using Melvitia.Record.RecordGUI.Models;
 using Melvitia.Record.RecordGUI.ViewModels;
 using Melvitia.Record.RecordGUI.Models.RSLogger;
-using Melvitia.Record.RecordGUI.ViewModels.RSLogger;
 using Melvitia.Record.RecordGUI.Models.MSUnit;
-using Melvitia.Record.RecordGUI.ViewModels.MSUnit;
 using Melvitia.Record.RecordGUI.Models.Commeter;
-using Melvitia.Record.RecordGUI.ViewModels.Commeter;
 using Melvitia.Record.RecordGUI.Models.ULogger;
-using Melvitia.Record.RecordGUI.ViewModels.ULogger;
 using Melvitia.Record.RecordGUI.Models.Multilogger;
-using Melvitia.Record.RecordGUI.ViewModels.Multilogger;
 using Melvitia.Record.RecordGUI.Views;
 using Melvitia.Turtle.ControlLibrary.Wrappers;
-using Melvitia.Record.RecordGUI.Models.SSLogger;
-using Melvitia.Record.RecordGUI.Models.MSLogger;
-using Melvitia.Turtle.ControlLibrary.ProgressGUI.Controller;
 
 namespace Melvitia.Record.RecordGUI
 {

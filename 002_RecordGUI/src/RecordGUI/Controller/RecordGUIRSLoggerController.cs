@@ -2,14 +2,11 @@ using System.Linq;
 using Melvitia.VisionDataModel;
 using System.Windows.Threading;
 using Melvitia.RecordCodecs;
-using Melvitia.RecordDataTypes;
 using Melvitia.Record.RecordGUI.Models;
 using Melvitia.Record.RecordGUI.ViewModels;
 using Melvitia.Record.RecordGUI.Models.RSLogger;
-using Melvitia.Record.RecordGUI.ViewModels.RSLogger;
 using Melvitia.Record.RecordGUI.Views;
 using Melvitia.Turtle.ControlLibrary.Wrappers;
-using Melvitia.Turtle.ControlLibrary.ProgressGUI.Controller;
 
 namespace Melvitia.Record.RecordGUI
 {

@@ -9,7 +9,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using Melvitia.Record.RecordDataTypes.DataGridModels;
-using Melvitia.Record.RecordDataTypes.GraphModels;
 using Melvitia.Record.RecordDataTypes.StatisticsModels;
 using Melvitia.Record.RecordGUI.Models;
 using Melvitia.Record.RecordGUI.Resources;
@@ -185,6 +184,8 @@ namespace Melvitia.Record.RecordGUI
                                                                                     if (!RecordData.IsFullVersion)
                                                                                     {
                                                                                         LicenceRestriction();
+
+                                                                                        exportAndReportToolVM.IsChecked = false;
                                                                                     }
                                                                                     else
                                                                                     {
@@ -616,7 +617,7 @@ namespace Melvitia.Record.RecordGUI
 
             RecordGraphController.AllInOneVM.ExportToPdf();
 
-            desktopAndPanelViewModel.IsDialogVisible = false;
+            SetDialog(false);
             exportAndReportToolVM.IsChecked = false;
         }
         private void ExportGraphsByChanToPDF()

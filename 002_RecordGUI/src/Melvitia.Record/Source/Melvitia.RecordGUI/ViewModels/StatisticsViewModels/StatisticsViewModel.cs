@@ -77,6 +77,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.StatisticsViewModels
                     {
                         DataContext = settingsPanelViewModel,
                     };
+                    OnPropertyChanged(nameof(SettingsPanel));
                 }));
 
             IsSettingsVisible = false;
@@ -360,6 +361,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.StatisticsViewModels
         private void ComputePeriodStats()
         {
             AnalogStatsChannelPerPeriods = new List<AnalogStatisticsChannelPerPeriod>();
+            BinaryStatsChannelPerPeriods = new List<BinaryStatisticsChannelPerPeriod>();
             var header = RecordData.FilteredRecordData.Header;
             for (int i = 0; i < header.CountColumns; i++)
             {
@@ -428,6 +430,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.StatisticsViewModels
             }
 
             OnPropertyChanged(nameof(AnalogStatsChannelPerPeriods));
+            OnPropertyChanged(nameof(BinaryStatsChannelPerPeriods));
         }
 
         private void ExportStatPerPeriodToCSV(object obj)

@@ -539,9 +539,9 @@ namespace Melvitia.Record.RecordGUI.Views.DataGridViews
         {
             base.OnClick(e);
 
-            if (isGsmError)
+            if (GetValue(e.RowIndex) is SpecialULSample clickedSample && clickedSample.IsModemErr)
             {
-                sample.ClicedkOnMe();
+                clickedSample.ClicedkOnMe();
             }
         }
     }
