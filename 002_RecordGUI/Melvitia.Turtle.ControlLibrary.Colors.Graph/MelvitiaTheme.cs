@@ -10,14 +10,7 @@ namespace Melvitia.Turtle.ControlLibrary.Colors.Graph
     {
         public MelvitiaTheme()
         {
-            Add("AllInOneRolloverLineColor", Frozen(Color.FromRgb(0x40, 0x40, 0x40)));
-        }
-
-        private static SolidColorBrush Frozen(Color color)
-        {
-            SolidColorBrush brush = new SolidColorBrush(color);
-            brush.Freeze();
-            return brush;
+            Add("AllInOneRolloverLineColor", new SolidColorBrush(Color.FromRgb(0x40, 0x40, 0x40)));
         }
     }
 }

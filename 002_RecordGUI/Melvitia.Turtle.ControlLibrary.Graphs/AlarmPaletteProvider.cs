@@ -15,12 +15,9 @@ namespace Melvitia.Turtle.ControlLibrary.Graphs
         /// <summary>The alarm ranges of the line, in time order.</summary>
         public List<AlarmRange> AlarmRanges { get; } = new List<AlarmRange>();
 
-        // Kept as given: the callers pass false and read nothing back from it.
-        private readonly bool flag;
-
+        /// <param name="flag">The callers pass false; nothing reads it.</param>
         public AlarmPaletteProvider(bool flag)
         {
-            this.flag = flag;
         }
 
         /// <summary>

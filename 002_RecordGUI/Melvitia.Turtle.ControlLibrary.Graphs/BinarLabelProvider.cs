@@ -29,10 +29,5 @@ namespace Melvitia.Turtle.ControlLibrary.Graphs
             int n = (int)value;
             return n % 2 == 0 ? falseStates[n / 2] : trueStates[n / 2];
         }
-
-        public override string FormatCursorLabel(IComparable dataValue)
-        {
-            return FormatLabel(dataValue);
-        }
     }
 }

@@ -16,7 +16,6 @@ namespace Melvitia.Turtle.ControlLibrary.Wrappers
                                          Action<object> closeAction, Action<object> openAction, bool isPanelToggle)
             : base(iconPath, iconSelPath, toolTip)
         {
-            IsPanelToggle = isPanelToggle;
             Command = new RelayCommand(o =>
             {
                 IsChecked = !IsChecked;
@@ -40,8 +39,5 @@ namespace Melvitia.Turtle.ControlLibrary.Wrappers
                 OnPropertyChanged(nameof(IsChecked));
             }
         }
-
-        /// <summary>True when the toggle opens a panel of its card, false for an independent mode switch.</summary>
-        public bool IsPanelToggle { get; }
     }
 }

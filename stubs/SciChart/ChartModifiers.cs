@@ -13,11 +13,9 @@ namespace Abt.Controls.SciChart.ChartModifiers
         MouseDoubleClick
     }
 
+    /// <summary>Where the legend goes; the callers give the values as numbers.</summary>
     public enum LegendPlacement
     {
-        OutsideLeft = 6,
-        OutsideRight = 7,
-        Inside = 8
     }
 
     public class ModifierMouseArgs
@@ -80,7 +78,7 @@ namespace Abt.Controls.SciChart.ChartModifiers
         public static readonly DependencyProperty ShowLegendProperty = DependencyProperty.Register(
             nameof(ShowLegend), typeof(bool), typeof(LegendModifier));
         public static readonly DependencyProperty LegendPlacementProperty = DependencyProperty.Register(
-            nameof(LegendPlacement), typeof(LegendPlacement), typeof(LegendModifier), new PropertyMetadata(LegendPlacement.Inside));
+            nameof(LegendPlacement), typeof(LegendPlacement), typeof(LegendModifier));
         public static readonly DependencyProperty OrientationProperty = DependencyProperty.Register(
             nameof(Orientation), typeof(Orientation), typeof(LegendModifier));
 

@@ -1,15 +1,11 @@
 // Stand-in for SciChart (Abt.Controls.SciChart): written from RecordGUI's callers only. It renders nothing.
 using System;
-using System.Collections.Generic;
-using System.ComponentModel;
 using System.Windows;
-using System.Windows.Input;
 using System.Windows.Markup;
 using Abt.Controls.SciChart.Model.DataSeries;
 using Abt.Controls.SciChart.Visuals.Axes;
 using Abt.Controls.SciChart.Visuals.RenderableSeries;
 
-[assembly: XmlnsDefinition("http://schemas.abtsoftware.co.uk/scichart", "Abt.Controls.SciChart")]
 [assembly: XmlnsDefinition("http://schemas.abtsoftware.co.uk/scichart", "Abt.Controls.SciChart.Visuals")]
 [assembly: XmlnsDefinition("http://schemas.abtsoftware.co.uk/scichart", "Abt.Controls.SciChart.Visuals.Axes")]
 [assembly: XmlnsDefinition("http://schemas.abtsoftware.co.uk/scichart", "Abt.Controls.SciChart.ChartModifiers")]
@@ -43,31 +39,19 @@ namespace Abt.Controls.SciChart
     /// <summary>Named chart themes.</summary>
     public static class ThemeManager
     {
-        private static readonly Dictionary<string, ResourceDictionary> themes = new Dictionary<string, ResourceDictionary>();
-
-        /// <summary>Adds a theme; a name already held keeps its first dictionary.</summary>
+        /// <summary>Nothing is drawn, so the theme is not kept.</summary>
         public static void AddTheme(string theme, ResourceDictionary dictionary)
         {
-            lock (themes)
-            {
-                if (!themes.ContainsKey(theme))
-                {
-                    themes.Add(theme, dictionary);
-                }
-            }
         }
     }
 
-    /// <summary>A pane of a chart that can be closed and zoomed to its extents.</summary>
+    /// <summary>A pane of a chart.</summary>
     public interface IChildPane
     {
-        string Title { get; set; }
-        ICommand ClosePaneCommand { get; set; }
-        void ZoomExtents();
     }
 
     /// <summary>A data series and the series that draws it.</summary>
-    public interface IChartSeriesViewModel : INotifyPropertyChanged
+    public interface IChartSeriesViewModel
     {
         IDataSeries DataSeries { get; set; }
         IRenderableSeries RenderSeries { get; set; }
@@ -80,9 +64,6 @@ namespace Abt.Controls.SciChart
             DataSeries = dataSeries;
             RenderSeries = renderSeries;
         }
-
-        // Nothing is drawn, so nothing follows these properties.
-        public event PropertyChangedEventHandler PropertyChanged { add { } remove { } }
 
         public IDataSeries DataSeries { get; set; }
         public IRenderableSeries RenderSeries { get; set; }

@@ -11,41 +11,33 @@ namespace Abt.Controls.SciChart
         bool IsDefined { get; }
     }
 
-    /// <summary>A range of dates.</summary>
-    public class DateRange : IRange
+    /// <summary>A range of axis values.</summary>
+    public abstract class Range<T> : IRange where T : IComparable
     {
-        public DateRange() { }
-
-        public DateRange(DateTime min, DateTime max)
+        protected Range(T min, T max)
         {
             Min = min;
             Max = max;
         }
 
-        public DateTime Min { get; }
-        public DateTime Max { get; }
-        public bool IsDefined => Min <= Max;
+        public T Min { get; }
+        public T Max { get; }
+        public bool IsDefined => Min.CompareTo(Max) <= 0;
 
         IComparable IRange.Min => Min;
         IComparable IRange.Max => Max;
     }
 
-    /// <summary>A range of numbers; the parameterless one is 0..0.</summary>
-    public class DoubleRange : IRange
+    public class DateRange : Range<DateTime>
     {
-        public DoubleRange() { }
+        public DateRange(DateTime min, DateTime max) : base(min, max) { }
+    }
 
-        public DoubleRange(double min, double max)
-        {
-            Min = min;
-            Max = max;
-        }
+    /// <summary>A range of numbers; the parameterless one is 0..0.</summary>
+    public class DoubleRange : Range<double>
+    {
+        public DoubleRange() : base(0, 0) { }
 
-        public double Min { get; }
-        public double Max { get; }
-        public bool IsDefined => !double.IsNaN(Min) && !double.IsNaN(Max) && Min <= Max;
-
-        IComparable IRange.Min => Min;
-        IComparable IRange.Max => Max;
+        public DoubleRange(double min, double max) : base(min, max) { }
     }
 }

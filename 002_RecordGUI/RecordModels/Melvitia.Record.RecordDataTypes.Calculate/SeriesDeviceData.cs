@@ -167,8 +167,7 @@ namespace Melvitia.Record.RecordDataTypes.Calculate
             IEnumerable<object[]> result = rows.Values;
             if (filterData != null && filterData.Alarms.IsAlarmChanged)
             {
-                result = result.Where(r => r.Any(c => (c is SampleWithAlarms s && (s.Alarm1State || s.Alarm2State))
-                    || c is SpecialULSample || c is SpecialMLSample));
+                result = result.Where(r => r.Any(c => (c is SampleWithAlarms s && (s.Alarm1State || s.Alarm2State)) || c is SpecialSample));
             }
             return result.ToList();
         }

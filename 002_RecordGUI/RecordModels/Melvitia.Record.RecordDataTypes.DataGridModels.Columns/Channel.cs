@@ -22,19 +22,11 @@ namespace Melvitia.Record.RecordDataTypes.DataGridModels.Columns
         public bool ExistAlarms { get; set; }
 
         /// <summary>
-        /// Adds a period in which the column has data, merged with the periods it overlaps.
+        /// Adds a period in which the column has data.
         /// </summary>
         public void AddDateTimeRange(DateTimeRange range)
         {
-            var from = range.From;
-            var to = range.To;
-            foreach (var r in ranges.Where(r => r.From <= to && from <= r.To).ToList())
-            {
-                if (r.From < from) from = r.From;
-                if (r.To > to) to = r.To;
-                ranges.Remove(r);
-            }
-            ranges.Add(new DateTimeRange(from, to));
+            ranges.Add(range);
         }
 
         /// <summary>

@@ -70,21 +70,13 @@ namespace Melvitia.Record.RecordDataTypes.DataGridModels.Samples
         }
 
         /// <summary>
-        /// The value with its decimals, or the text of its state.
+        /// The value with its decimals, or the code of its state.
         /// </summary>
         protected string ValueToString(FloatWithState value)
         {
-            switch (value.State)
-            {
-                case FloatStateEnum.OK:
-                    return value.Value.ToString("F" + QuantityDecs, CultureInfo.CurrentCulture);
-                case FloatStateEnum.Overflow:
-                    return "Overflow";
-                case FloatStateEnum.Underflow:
-                    return "Underflow";
-                default:
-                    return "Error " + (int)value.Value;
-            }
+            return value.State == FloatStateEnum.OK
+                ? value.Value.ToString("F" + QuantityDecs, CultureInfo.CurrentCulture)
+                : "Error " + (int)value.Value;
         }
     }
 
@@ -108,18 +100,19 @@ namespace Melvitia.Record.RecordDataTypes.DataGridModels.Samples
 
     public class BinarySample : SampleWithAlarms
     {
+        private readonly string stateTitle;
+
         public bool State { get; }
-        public string StateTitle { get; }
 
         public BinarySample(bool state, string stateTitle)
         {
             State = state;
-            StateTitle = stateTitle;
+            this.stateTitle = stateTitle;
         }
 
         public override string ToString()
         {
-            return StateTitle;
+            return stateTitle;
         }
     }
 
@@ -128,16 +121,16 @@ namespace Melvitia.Record.RecordDataTypes.DataGridModels.Samples
     /// </summary>
     public class InterruptSample : Sample
     {
-        public string Description { get; }
+        private readonly string description;
 
         public InterruptSample(string description)
         {
-            Description = description;
+            this.description = description;
         }
 
         public override string ToString()
         {
-            return Description;
+            return description;
         }
     }
 }

@@ -4,18 +4,30 @@ using Melvitia.RecordCodecs;
 namespace Melvitia.Record.RecordDataTypes.DataGridModels.Samples
 {
     /// <summary>
+    /// Alarm and system states of a device at the row's time.
+    /// </summary>
+    public abstract class SpecialSample : Sample
+    {
+        public string ActionText { get; protected set; } = string.Empty;
+        public bool AudioAlarmActive { get; protected set; }
+        public bool MeasurementError { get; protected set; }
+        public bool ExternalPowerLost { get; protected set; }
+        public bool ConfigurationError { get; protected set; }
+        public bool MemoryLimitReached { get; protected set; }
+
+        public override string ToString()
+        {
+            return ActionText;
+        }
+    }
+
+    /// <summary>
     /// Alarm and system states of a Multilogger at the row's time.
     /// </summary>
-    public class SpecialMLSample : Sample
+    public class SpecialMLSample : SpecialSample
     {
-        public string ActionText { get; }
-        public bool AudioAlarmActive { get; }
         public bool AlarmOutputActive { get; }
-        public bool MeasurementError { get; }
         public bool SelfTestError { get; }
-        public bool ExternalPowerLost { get; }
-        public bool ConfigurationError { get; }
-        public bool MemoryLimitReached { get; }
         public bool RTCError { get; }
         public bool EnableSignalActive { get; }
         public bool SystemError => MeasurementError || SelfTestError || ExternalPowerLost || ConfigurationError;
@@ -33,27 +45,17 @@ namespace Melvitia.Record.RecordDataTypes.DataGridModels.Samples
             RTCError = alarm.RtcError;
             EnableSignalActive = alarm.EnableSignalActive;
         }
-
-        public override string ToString()
-        {
-            return ActionText;
-        }
     }
 
     /// <summary>
     /// Alarm, system and modem states of a ULogger at the row's time.
     /// </summary>
-    public class SpecialULSample : Sample
+    public class SpecialULSample : SpecialSample
     {
         private readonly Action<ModemSampleULogger> onModemSampleClicked;
+        private ModemSampleULogger modemSample;
 
-        public string ActionText { get; private set; } = string.Empty;
-        public bool AudioAlarmActive { get; private set; }
         public bool LEDSignaling { get; private set; }
-        public bool MeasurementError { get; private set; }
-        public bool ExternalPowerLost { get; private set; }
-        public bool ConfigurationError { get; private set; }
-        public bool MemoryLimitReached { get; private set; }
         // The ULogger reports no clock error.
         public bool RTCError => false;
         public bool LowBattery { get; private set; }
@@ -62,8 +64,7 @@ namespace Melvitia.Record.RecordDataTypes.DataGridModels.Samples
         /// <summary>
         /// The modem reported an error at this time.
         /// </summary>
-        public bool IsModemErr => ModemSample != null;
-        public ModemSampleULogger ModemSample { get; private set; }
+        public bool IsModemErr => modemSample != null;
 
         public SpecialULSample(Action<ModemSampleULogger> onModemSampleClicked)
         {
@@ -84,7 +85,7 @@ namespace Melvitia.Record.RecordDataTypes.DataGridModels.Samples
 
         internal void SetModem(ModemSampleULogger modem)
         {
-            ModemSample = modem;
+            modemSample = modem;
         }
 
         /// <summary>
@@ -92,12 +93,7 @@ namespace Melvitia.Record.RecordDataTypes.DataGridModels.Samples
         /// </summary>
         public void ClicedkOnMe()
         {
-            onModemSampleClicked(ModemSample);
-        }
-
-        public override string ToString()
-        {
-            return ActionText;
+            onModemSampleClicked(modemSample);
         }
     }
 

@@ -29,45 +29,30 @@ namespace Melvitia.Record.RecordDataTypes.StatisticsModels
     public class AnalogStatisticsChannel
     {
         public string Name { get; set; }
-        public byte QuantityDecs { get; }
-        /// <summary>Some samples are errors.</summary>
-        public bool IsError { get; }
         /// <summary>All samples are errors: the values mean nothing.</summary>
         public bool IsOnlyError { get; }
-        /// <summary>The sampling interval changed.</summary>
-        public bool SampRateChanged { get; }
         public uint Count { get; }
-        public double MinValue { get; }
-        public double MaxValue { get; }
-        public double AvgValue { get; }
-        public double MKTValue { get; }
-        public double StdValue { get; }
 
+        // isError and sampRateChanged are passed by the callers; nothing shows them.
         public AnalogStatisticsChannel(string name, byte quantityDecs, bool isError, bool isOnlyError, bool sampRateChanged,
             uint count, double min, double max, double avg, double mkt, double std)
         {
+            string format = "F" + quantityDecs;
             Name = name;
-            QuantityDecs = quantityDecs;
-            IsError = isError;
             IsOnlyError = isOnlyError;
-            SampRateChanged = sampRateChanged;
             Count = count;
-            MinValue = min;
-            MaxValue = max;
-            AvgValue = avg;
-            MKTValue = mkt;
-            StdValue = std;
+            MinValueToString = min.ToString(format, CultureInfo.CurrentCulture);
+            MaxValueToString = max.ToString(format, CultureInfo.CurrentCulture);
+            AvgValueToString = avg.ToString(format, CultureInfo.CurrentCulture);
+            MKTValueToString = mkt.ToString(format, CultureInfo.CurrentCulture);
+            StdValueToString = std.ToString(format, CultureInfo.CurrentCulture);
         }
 
-        public string MinValueToString => ValueToString(MinValue);
-        public string MaxValueToString => ValueToString(MaxValue);
-        public string AvgValueToString => ValueToString(AvgValue);
-        public string MKTValueToString => ValueToString(MKTValue);
-        public string StdValueToString => ValueToString(StdValue);
-
-        private string ValueToString(double value)
-        {
-            return value.ToString("F" + QuantityDecs, CultureInfo.CurrentCulture);
-        }
+        /// <summary>The values with the channel's decimals.</summary>
+        public string MinValueToString { get; }
+        public string MaxValueToString { get; }
+        public string AvgValueToString { get; }
+        public string MKTValueToString { get; }
+        public string StdValueToString { get; }
     }
 }

@@ -30,9 +30,6 @@ namespace Melvitia.Record.RecordDataTypes.StatisticsModels
         public string Name { get; set; }
         public string OnDescription { get; }
         public string OffDescription { get; }
-        public TimeSpan OnDuring { get; }
-        public TimeSpan OffDuring { get; }
-        public TimeSpan InterruptDuring { get; }
         public ushort CountChangesToOn { get; }
         public ushort CountChangesToOff { get; }
         public ushort CountOfInterupt { get; }
@@ -49,21 +46,19 @@ namespace Melvitia.Record.RecordDataTypes.StatisticsModels
             Name = name;
             OnDescription = onDescription;
             OffDescription = offDescription;
-            OnDuring = onDuring;
-            OffDuring = offDuring;
-            InterruptDuring = interruptDuring;
+            OnDuringToString = onDuring.ToString(DuringFormat);
+            OffDuringToString = offDuring.ToString(DuringFormat);
+            InteruptDuringToString = interruptDuring.ToString(DuringFormat);
             CountChangesToOn = countChangesToOn;
             CountChangesToOff = countChangesToOff;
             CountOfInterupt = countOfInterrupt;
         }
 
-        public string OnDuringToString => DuringToString(OnDuring);
-        public string OffDuringToString => DuringToString(OffDuring);
-        public string InteruptDuringToString => DuringToString(InterruptDuring);
+        private const string DuringFormat = @"d\.hh\:mm\:ss";
 
-        private static string DuringToString(TimeSpan during)
-        {
-            return during.ToString(@"d\.hh\:mm\:ss");
-        }
+        /// <summary>The times in each state.</summary>
+        public string OnDuringToString { get; }
+        public string OffDuringToString { get; }
+        public string InteruptDuringToString { get; }
     }
 }

@@ -17,30 +17,32 @@ namespace Melvitia.Record.RecordDataTypes
         /// </summary>
         public static GridChannel ConvertRecordChannelToGridChannel(RecordCodecs.Channel channel)
         {
+            GridChannel column;
             switch (channel.Kind)
             {
                 case ChannelKind.Analog:
-                    return new AnalogChannel
+                    column = new AnalogChannel
                     {
-                        Description = channel.Description,
-                        ExistAlarms = channel.HasAlarms,
                         QuantityName = channel.QuantityName,
                         QuantityUnit = channel.QuantityUnit,
                         QuantityDecs = channel.QuantityDecs,
                         IsAverageValue = channel.IsAverageValue
                     };
+                    break;
                 case ChannelKind.Binary:
-                    return new BinaryChannel
+                    column = new BinaryChannel
                     {
-                        Description = channel.Description,
-                        ExistAlarms = channel.HasAlarms,
                         SignalName = channel.SignalName,
                         StateHTitle = channel.StateHTitle,
                         StateLTitle = channel.StateLTitle
                     };
+                    break;
                 default:
                     return null;
             }
+            column.Description = channel.Description;
+            column.ExistAlarms = channel.HasAlarms;
+            return column;
         }
 
         /// <summary>
@@ -48,34 +50,27 @@ namespace Melvitia.Record.RecordDataTypes
         /// </summary>
         public static Sample ConvertRecordSampleToGridSample(RecordSample sample, GridChannel column)
         {
-            if (sample is AverageValueSample average && column is AnalogChannel averageColumn && averageColumn.IsAverageValue)
-            {
-                return new AnalogAverageSample(average.Value, average.ValueMin, average.ValueMax, averageColumn.QuantityDecs)
-                {
-                    ExistAlarms = column.ExistAlarms,
-                    Alarm1State = average.Alarm1State,
-                    Alarm2State = average.Alarm2State
-                };
-            }
+            SampleWithAlarms cell;
             if (sample is ValueSample value && column is AnalogChannel analogColumn)
             {
-                return new AnalogSample(value.Value, analogColumn.QuantityDecs)
-                {
-                    ExistAlarms = column.ExistAlarms,
-                    Alarm1State = value.Alarm1State,
-                    Alarm2State = value.Alarm2State
-                };
+                cell = value is AverageValueSample average && analogColumn.IsAverageValue
+                    ? new AnalogAverageSample(average.Value, average.ValueMin, average.ValueMax, analogColumn.QuantityDecs)
+                    : new AnalogSample(value.Value, analogColumn.QuantityDecs);
+                cell.Alarm1State = value.Alarm1State;
+                cell.Alarm2State = value.Alarm2State;
             }
-            if (sample is RecordCodecs.BinarySample binary && column is BinaryChannel binaryColumn)
+            else if (sample is RecordCodecs.BinarySample binary && column is BinaryChannel binaryColumn)
             {
-                return new GridBinarySample(binary.State, binary.State ? binaryColumn.StateHTitle : binaryColumn.StateLTitle)
+                cell = new GridBinarySample(binary.State, binary.State ? binaryColumn.StateHTitle : binaryColumn.StateLTitle)
                 {
-                    ExistAlarms = column.ExistAlarms,
                     Alarm1State = binary.Alarm1State,
                     Alarm2State = binary.Alarm2State
                 };
             }
-            return null;
+            else
+                return null;
+            cell.ExistAlarms = column.ExistAlarms;
+            return cell;
         }
     }
 }

@@ -1,5 +1,3 @@
-using System.Linq;
-
 namespace Melvitia.Reports.ReportTotal
 {
     /// <summary>
@@ -7,20 +5,16 @@ namespace Melvitia.Reports.ReportTotal
     /// </summary>
     public class ParamsCopyright
     {
-        public string ProductName { get; }
-        public string ProductVersion { get; }
-        public string Copyright { get; }
+        private readonly string text;
 
-        public ParamsCopyright(string productName, string productVersion, string copyright)
+        public ParamsCopyright(string text)
         {
-            ProductName = productName;
-            ProductVersion = productVersion;
-            Copyright = copyright;
+            this.text = text;
         }
 
         public override string ToString()
         {
-            return string.Join(" ", new[] { ProductName, ProductVersion, Copyright }.Where(s => !string.IsNullOrEmpty(s)));
+            return text;
         }
     }
 }

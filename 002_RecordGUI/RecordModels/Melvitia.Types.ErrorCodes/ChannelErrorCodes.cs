@@ -22,13 +22,9 @@ namespace Melvitia.Types.ErrorCodes
     /// </summary>
     public static class MultiLoggerChannelErrorCodes
     {
-        public static Dictionary<int, string> DEV_ERR_CODE { get; } = new Dictionary<int, string>
+        /// <summary>The ULogger's codes and the input overload.</summary>
+        public static Dictionary<int, string> DEV_ERR_CODE { get; } = new Dictionary<int, string>(ULoggerChannelErrorCodes.DEV_ERR_CODE)
         {
-            { 1, "Sensor not connected" },
-            { 2, "Sensor short circuit" },
-            { 3, "Value out of measuring range" },
-            { 4, "Sensor communication error" },
-            { 5, "Measurement not ready" },
             { 6, "Input overload" },
         };
     }

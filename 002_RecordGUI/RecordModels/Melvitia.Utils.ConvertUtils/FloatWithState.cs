@@ -5,12 +5,9 @@ namespace Melvitia.Utils.ConvertUtils
     /// </summary>
     public enum FloatStateEnum
     {
-        OK = 0,
+        OK,
         Valid = OK,
-        Overflow = 1,
-        Underflow = 2,
-        Error = 3,
-        FTESensorType = 4
+        FTESensorType
     }
 
     /// <summary>

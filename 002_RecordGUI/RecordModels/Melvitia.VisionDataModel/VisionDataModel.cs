@@ -13,12 +13,12 @@ namespace Melvitia.VisionDataModel
         public LicenceModel ULoggerData { get; } = new LicenceModel();
         public LicenceModel CommeterData { get; } = new LicenceModel();
 
-        public DeviceTypesNames DeviceTypesNames { get; set; } = new DeviceTypesNames();
+        public DeviceTypesNames DeviceTypesNames { get; } = new DeviceTypesNames();
 
-        public CultureInfo ProgramCulture { get; set; } = CultureInfo.CurrentUICulture;
+        public CultureInfo ProgramCulture { get; } = CultureInfo.CurrentUICulture;
 
         public ReportModel ReportModel { get; } = new ReportModel();
 
-        public ParamsCopyright ParamsCopyright { get; set; } = new ParamsCopyright("RecordGUI", string.Empty, string.Empty);
+        public ParamsCopyright ParamsCopyright { get; } = new ParamsCopyright("RecordGUI");
     }
 }

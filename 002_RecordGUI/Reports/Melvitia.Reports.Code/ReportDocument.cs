@@ -53,7 +53,7 @@ namespace Melvitia.Reports.Code
     /// </summary>
     internal sealed class ReportDocument : IDisposable
     {
-        public const string DateTimeFormat = "dd.MM.yyyy HH:mm:ss";
+        private const string DateTimeFormat = "dd.MM.yyyy HH:mm:ss";
         private const double PointsPerMillimetre = 72 / 25.4;
         private const double TextSize = 9, TableSize = 8, RowHeight = 11, Padding = 4, MarkSize = 5, MarksWidth = 2 * MarkSize + 6;
         // Characters that the standard fonts write and read back as themselves, besides ASCII.
@@ -74,8 +74,8 @@ namespace Melvitia.Reports.Code
         private readonly List<Block> blocks = new List<Block>();
 
         /// <summary>Page size in points (A4 portrait by default) and its margin.</summary>
-        public double PageWidth { get; set; } = 210 * PointsPerMillimetre;
-        public double PageHeight { get; set; } = 297 * PointsPerMillimetre;
+        private double PageWidth { get; set; } = 210 * PointsPerMillimetre;
+        private double PageHeight { get; set; } = 297 * PointsPerMillimetre;
         public double Margin { get; set; } = 36;
 
         /// <summary>Text printed at the foot of every page beside the page number.</summary>
@@ -190,7 +190,7 @@ namespace Melvitia.Reports.Code
                 (float)(width * scale), (float)(height * scale));
         }
 
-        public static string CellText(object cell) => cell switch
+        private static string CellText(object cell) => cell switch
         {
             DateTime dateTime => dateTime.ToString(DateTimeFormat),
             ReportMarkedCell marked => CellText(marked.Value),
@@ -205,7 +205,7 @@ namespace Melvitia.Reports.Code
         private PdfPageBuilder page;
         private double y;
 
-        public byte[] BuildPdf()
+        private byte[] BuildPdf()
         {
             using (builder = new PdfDocumentBuilder())
             {
@@ -432,7 +432,7 @@ namespace Melvitia.Reports.Code
 
         #region Excel
 
-        public XLWorkbook BuildXlsx()
+        private XLWorkbook BuildXlsx()
         {
             var workbook = new XLWorkbook();
             var sheet = workbook.Worksheets.Add("Report");

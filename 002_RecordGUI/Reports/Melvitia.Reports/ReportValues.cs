@@ -36,11 +36,11 @@ namespace Melvitia.Reports
                 if (ConfigAlarms.EnabledHeaderTitles && columns[i] is Channel { ExistAlarms: true })
                     captions[i] += " (A1 A2)";
             }
-            var rows = data.Data.Select(row => columns.Select((column, i) => Cell(column, i < row.Length ? row[i] : null)).ToArray()).ToList();
+            var rows = data.Data.Select(row => columns.Select((_, i) => Cell(i < row.Length ? row[i] : null)).ToArray()).ToList();
             document.AddTable(captions, rows);
         }
 
-        private object Cell(ColumnDataGrid column, object cell)
+        private object Cell(object cell)
         {
             object value;
             switch (cell)
@@ -48,13 +48,11 @@ namespace Melvitia.Reports
                 case DateTimeCell dateTimeCell:
                     return dateTimeCell.DateTime;
                 case AnalogSample analog when analog.Value.State == FloatStateEnum.Valid:
-                    byte decimals = (column as AnalogChannel)?.QuantityDecs ?? 0;
-                    value = new ReportNumber(analog.Value.Value, decimals, analog.ToString());
+                    value = new ReportNumber(analog.Value.Value, analog.QuantityDecs, analog.ToString());
                     break;
-                case BinarySample binary when column is BinaryChannel channel:
-                    value = ConfigStates.Presentation == PresentationStates.Text
-                        ? (binary.State ? channel.StateHTitle : channel.StateLTitle)
-                        : new ReportNumber(binary.State ? 1 : 0, 0, binary.State ? "1" : "0");
+                // with PresentationStates.Text the cell's text is its state title
+                case BinarySample binary when ConfigStates.Presentation == PresentationStates.Numeric:
+                    value = new ReportNumber(binary.State ? 1 : 0, 0, binary.State ? "1" : "0");
                     break;
                 default:
                     value = cell?.ToString();

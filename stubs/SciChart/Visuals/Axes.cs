@@ -30,23 +30,17 @@ namespace Abt.Controls.SciChart.Visuals.Axes
     /// <summary>An axis: its id, range, range mode and title. It tells when its data range may have changed.</summary>
     public abstract class AxisBase : ContentControl, IAxis, INotifyPropertyChanged
     {
-        public static readonly DependencyProperty IdProperty = DependencyProperty.Register(
-            nameof(Id), typeof(string), typeof(AxisBase));
         public static readonly DependencyProperty VisibleRangeProperty = DependencyProperty.Register(
             nameof(VisibleRange), typeof(IRange), typeof(AxisBase),
             new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
         public static readonly DependencyProperty AutoRangeProperty = DependencyProperty.Register(
-            nameof(AutoRange), typeof(AutoRange), typeof(AxisBase), new PropertyMetadata(AutoRange.Once));
+            nameof(AutoRange), typeof(AutoRange), typeof(AxisBase));
         public static readonly DependencyProperty AxisTitleProperty = DependencyProperty.Register(
             nameof(AxisTitle), typeof(string), typeof(AxisBase));
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        public string Id
-        {
-            get { return (string)GetValue(IdProperty); }
-            set { SetValue(IdProperty, value); }
-        }
+        public string Id { get; set; }
 
         public IRange VisibleRange
         {
@@ -80,10 +74,6 @@ namespace Abt.Controls.SciChart.Visuals.Axes
 
     public class DateTimeAxis : AxisBase
     {
-        public DateTimeAxis()
-        {
-            VisibleRange = new DateRange();
-        }
     }
 
     public class NumericAxis : AxisBase
@@ -91,12 +81,7 @@ namespace Abt.Controls.SciChart.Visuals.Axes
         public static readonly DependencyProperty LabelProviderProperty = DependencyProperty.Register(
             nameof(LabelProvider), typeof(NumericLabelProvider), typeof(NumericAxis));
         public static readonly DependencyProperty AutoTicksProperty = DependencyProperty.Register(
-            nameof(AutoTicks), typeof(bool), typeof(NumericAxis), new PropertyMetadata(true));
-
-        public NumericAxis()
-        {
-            VisibleRange = new DoubleRange();
-        }
+            nameof(AutoTicks), typeof(bool), typeof(NumericAxis));
 
         public NumericLabelProvider LabelProvider
         {
@@ -111,17 +96,12 @@ namespace Abt.Controls.SciChart.Visuals.Axes
         }
     }
 
-    /// <summary>Formats numeric axis labels and cursor values.</summary>
+    /// <summary>Formats numeric axis labels.</summary>
     public class NumericLabelProvider
     {
         public virtual string FormatLabel(IComparable dataValue)
         {
             return Convert.ToString(dataValue, CultureInfo.CurrentCulture);
-        }
-
-        public virtual string FormatCursorLabel(IComparable dataValue)
-        {
-            return FormatLabel(dataValue);
         }
     }
 }

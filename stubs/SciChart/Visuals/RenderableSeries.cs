@@ -26,13 +26,7 @@ namespace Abt.Controls.SciChart.Visuals.RenderableSeries
     public abstract class BaseRenderableSeries : FrameworkElement, IRenderableSeries
     {
         public static readonly DependencyProperty RolloverMarkerTemplateProperty = DependencyProperty.Register(
-            nameof(RolloverMarkerTemplate), typeof(ControlTemplate), typeof(BaseRenderableSeries));
-
-        public ControlTemplate RolloverMarkerTemplate
-        {
-            get { return (ControlTemplate)GetValue(RolloverMarkerTemplateProperty); }
-            set { SetValue(RolloverMarkerTemplateProperty, value); }
-        }
+            "RolloverMarkerTemplate", typeof(ControlTemplate), typeof(BaseRenderableSeries));
 
         public string YAxisId { get; set; }
         public Color SeriesColor { get; set; }

@@ -28,8 +28,6 @@ namespace Abt.Controls.SciChart.Visuals
         public static readonly DependencyProperty ChartModifierProperty = DependencyProperty.Register(
             nameof(ChartModifier), typeof(ChartModifierBase), typeof(SciChartSurface),
             new PropertyMetadata(null, (d, e) => ((SciChartSurface)d).ShareDataContext(e.NewValue as FrameworkElement)));
-        public static readonly DependencyProperty ViewportManagerProperty = DependencyProperty.Register(
-            nameof(ViewportManager), typeof(ViewportManagerBase), typeof(SciChartSurface));
 
         public SciChartSurface()
         {
@@ -62,11 +60,7 @@ namespace Abt.Controls.SciChart.Visuals
             set { SetValue(ChartModifierProperty, value); }
         }
 
-        public ViewportManagerBase ViewportManager
-        {
-            get { return (ViewportManagerBase)GetValue(ViewportManagerProperty); }
-            set { SetValue(ViewportManagerProperty, value); }
-        }
+        public ViewportManagerBase ViewportManager { get; set; }
 
         /// <summary>A bitmap of the control as laid out (at least 1x1 pixel).</summary>
         public BitmapSource ExportToBitmapSource()
@@ -142,7 +136,7 @@ namespace Abt.Controls.SciChart.Visuals
         }
 
         /// <summary>Axes and modifiers are not in the visual tree, so they take the surface's DataContext.</summary>
-        internal void ShareDataContext(FrameworkElement element)
+        private void ShareDataContext(FrameworkElement element)
         {
             element?.SetBinding(DataContextProperty, new Binding(nameof(DataContext)) { Source = this });
         }
