@@ -38,14 +38,16 @@ namespace Melvitia.Record.RecordDataTypes.StatisticsModels
             uint count, double min, double max, double avg, double mkt, double std)
         {
             string format = "F" + quantityDecs;
+            // A channel with no valid sample shows "---", as the exports and reports write it.
+            string ToText(double value) => isOnlyError ? "---" : value.ToString(format, CultureInfo.CurrentCulture);
             Name = name;
             IsOnlyError = isOnlyError;
             Count = count;
-            MinValueToString = min.ToString(format, CultureInfo.CurrentCulture);
-            MaxValueToString = max.ToString(format, CultureInfo.CurrentCulture);
-            AvgValueToString = avg.ToString(format, CultureInfo.CurrentCulture);
-            MKTValueToString = mkt.ToString(format, CultureInfo.CurrentCulture);
-            StdValueToString = std.ToString(format, CultureInfo.CurrentCulture);
+            MinValueToString = ToText(min);
+            MaxValueToString = ToText(max);
+            AvgValueToString = ToText(avg);
+            MKTValueToString = ToText(mkt);
+            StdValueToString = ToText(std);
         }
 
         /// <summary>The values with the channel's decimals.</summary>
