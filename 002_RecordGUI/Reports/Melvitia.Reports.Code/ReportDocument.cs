@@ -128,9 +128,7 @@ namespace Melvitia.Reports.Code
             var rows = channels.Select(s => new object[]
             {
                 s.Name, new ReportNumber(s.Count, 0, s.Count.ToString()),
-                s.IsOnlyError ? "---" : s.MinValueToString, s.IsOnlyError ? "---" : s.MaxValueToString,
-                s.IsOnlyError ? "---" : s.AvgValueToString, s.IsOnlyError ? "---" : s.MKTValueToString,
-                s.IsOnlyError ? "---" : s.StdValueToString
+                s.MinValueToString, s.MaxValueToString, s.AvgValueToString, s.MKTValueToString, s.StdValueToString
             }).ToList();
             if (rows.Count > 0)
                 AddTable(new[] { "Channel", "Count", "Minimum", "Maximum", "Average", "MKT", "Std. deviation" }, rows);
