@@ -9,6 +9,7 @@ using Melvitia.Record.RecordGUI.Models.ULogger;
 using Melvitia.RecordCodecs;
 using Melvitia.Reports;
 using Melvitia.Reports.Code.Final.Common.Settings;
+using Melvitia.Reports.ReportTotal;
 using Melvitia.Types;
 using UglyToad.PdfPig;
 using Xunit;
@@ -169,6 +170,20 @@ namespace RecordGUI.Tests
                 foreach (string value in new[] { door.Name, "Open", "Closed", "Interrupt", door.OnDuringToString, door.OffDuringToString, door.InteruptDuringToString, "1", "2" })
                     Assert.True(holds(value), value);
             }
+        }
+
+        [Fact]
+        public void FullReport_ConstantChannel_HasZeroDeviationNotNaN()
+        {
+            var samples = Enumerable.Range(0, 300).Select(minute => (RecordSample)Value(1, minute, 21.3f)).ToList();
+            var data = new RecordULoggerModel(new RecordData(new RecordInfo("Constant"), null,
+                new List<Device> { new Device { Id = 1, Type = DevType.ULOGGER, Description = "U0141", SerialNumber = 20250117 } },
+                new List<Channel> { Analog(1, 1, 1, "Room") }, samples), FileName, new Melvitia.VisionDataModel.VisionDataModel()).PreparedRecordData;
+            var channel = data.Header.Device.Columns.OfType<Melvitia.Record.RecordDataTypes.DataGridModels.Columns.AnalogChannel>().Single();
+
+            var statistics = ReportTotal.AnalogStatistics(data, data.Header.Device.Columns.IndexOf(channel), channel, new ParamsStatistics(false, 83.144), out _);
+
+            Assert.Equal(0.0.ToString("F1"), statistics.StdValueToString);
         }
 
         [Fact]

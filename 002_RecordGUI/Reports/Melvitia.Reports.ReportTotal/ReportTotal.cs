@@ -93,7 +93,7 @@ namespace Melvitia.Reports.ReportTotal
                 .Select(row => ((row[0] as DateTimeCell).DateTime, row[column] as T)).ToList();
 
         /// <summary>The same figures as the statistics view: valid samples only, MKT from the activation energy.</summary>
-        private static AnalogStatisticsChannel AnalogStatistics(CommonModel data, int column, AnalogChannel channel, ParamsStatistics statistics, out bool isError)
+        internal static AnalogStatisticsChannel AnalogStatistics(CommonModel data, int column, AnalogChannel channel, ParamsStatistics statistics, out bool isError)
         {
             var samples = Samples<AnalogSample>(data, column);
             var values = samples.Where(s => s.Sample.Value.State == FloatStateEnum.Valid).Select(s => (double)s.Sample.Value.Value).ToList();
@@ -103,7 +103,7 @@ namespace Melvitia.Reports.ReportTotal
             bool sampRateChanged = samples.Zip(samples.Skip(1), (a, b) => b.Time - a.Time).Distinct().Count() > 1;
 
             double avg = values.DefaultIfEmpty().Average();
-            double std = Math.Sqrt(values.Select(v => v * v).DefaultIfEmpty().Average() - avg * avg);
+            double std = Math.Sqrt(Math.Max(0, values.Select(v => v * v).DefaultIfEmpty().Average() - avg * avg));
             double energy = statistics.MktActivationEnergy;
             double mkt = -energy / GasConstant / Math.Log(values.Select(v =>
             {

@@ -170,7 +170,10 @@ namespace Melvitia.Record.RecordGUI.ViewModels.ExportAndReportViewModels
                             {
                                 exportAndReportWrapper.IOExceptionAction.Invoke(exception);
                             }
-                            reportStatsManager.Dispose();
+                            finally
+                            {
+                                reportStatsManager.Dispose();
+                            }
                         }));
             });
 
@@ -211,7 +214,10 @@ namespace Melvitia.Record.RecordGUI.ViewModels.ExportAndReportViewModels
                             {
                                 exportAndReportWrapper.IOExceptionAction.Invoke(exception);
                             }
-                            reportStatsManager.Dispose();
+                            finally
+                            {
+                                reportStatsManager.Dispose();
+                            }
                         }));
             });
 
@@ -260,7 +266,10 @@ namespace Melvitia.Record.RecordGUI.ViewModels.ExportAndReportViewModels
                         {
                             exportAndReportWrapper.IOExceptionAction.Invoke(exception);
                         }
-                        reportManager.Dispose();
+                        finally
+                        {
+                            reportManager.Dispose();
+                        }
                     }));
         }
 
@@ -300,7 +309,10 @@ namespace Melvitia.Record.RecordGUI.ViewModels.ExportAndReportViewModels
                         {
                             exportAndReportWrapper.IOExceptionAction.Invoke(exception);
                         }
-                        reportManager.Dispose();
+                        finally
+                        {
+                            reportManager.Dispose();
+                        }
                     }));
         }
 

@@ -28,8 +28,8 @@ namespace Melvitia.Record.RecordGUI.Views.DataGridViews
                         Rectangle square1 = new Rectangle(p1, new Size(7, 7));
                         Rectangle square2 = new Rectangle(p2, new Size(7, 7));
 
-                        graphics.DrawRectangle(new Pen(Color.Black), square1);
-                        graphics.DrawRectangle(new Pen(Color.Black), square2);
+                        graphics.DrawRectangle(Pens.Black, square1);
+                        graphics.DrawRectangle(Pens.Black, square2);
 
                         if (sampleWithAlarm.Alarm1State)
                             graphics.FillRectangle(Brushes.Red, square1);

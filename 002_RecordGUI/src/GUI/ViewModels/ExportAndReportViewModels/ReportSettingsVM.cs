@@ -282,6 +282,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.ExportAndReportViewModels
                 List<System.Drawing.Image> gdiImages = new List<System.Drawing.Image>(listView.Items.Count);
                 foreach (var item in listView.Items)
                 {
+                    System.Drawing.Image gdiImage = null;
                     DependencyObject dependency = listView.ItemContainerGenerator.ContainerFromItem(item);
                     ContentPresenter contentPresenter = null;
                     if (dependency is ContentPresenter)
@@ -292,9 +293,10 @@ namespace Melvitia.Record.RecordGUI.ViewModels.ExportAndReportViewModels
                             if (GraphItemPanel is SciChartSurface)
                             {
                                 SciChartSurface sciChart = GraphItemPanel as SciChartSurface;
-                                gdiImages.Add(GraphImageConverter.ImageWpfToGDI(sciChart.ExportToBitmapSource()));
+                                gdiImage = GraphImageConverter.ImageWpfToGDI(sciChart.ExportToBitmapSource());
                             }
                     }
+                    gdiImages.Add(gdiImage);
                 }
 
                 using (ReportTotal report = new ReportTotal())
@@ -309,11 +311,11 @@ namespace Melvitia.Record.RecordGUI.ViewModels.ExportAndReportViewModels
                     int index = 0;
                     foreach (ReportChannelFilterModel reportChannel in Channels)
                     {
-                        paramsChannels.Add(reportChannel.RecordCodecsChannel.PropertyNameColumn, new ParamsChannel(reportChannel.IsComment ? reportChannel.Comment : string.Empty, ApprovedBy, false, exportAndReportWrapper.RecordData.SourceFileName, gdiImages[index]));
+                        paramsChannels.Add(reportChannel.RecordCodecsChannel.PropertyNameColumn, new ParamsChannel(reportChannel.IsComment ? reportChannel.Comment : string.Empty, ApprovedBy, false, exportAndReportWrapper.RecordData.SourceFileName, index < gdiImages.Count ? gdiImages[index] : null));
                         index++;
                     }
 
-                    FilterModel filter = new FilterModel(new DateTimeFilterModel(StartDate.Add(StartTime), EndDate.Add(EndTime), true), Channels.ToList<ChannelFilterModel>(), new AlarmsFilterModel());
+                    FilterModel filter = new FilterModel(new DateTimeFilterModel(start, end, true), Channels.ToList<ChannelFilterModel>(), new AlarmsFilterModel());
                     report.Import(ReportTitle, paramsGeneral, paramsCompany, exportAndReportWrapper.VisionDataModel.ParamsCopyright, paramsStatistics, paramsChannels, RecordModel.Filtering(exportAndReportWrapper.RecordData.PreparedRecordData, filter, exportAndReportWrapper.RecordData));
                     report.Show();
                 }
@@ -399,7 +401,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.ExportAndReportViewModels
                     if (StartDate < filter)
                     {
                         StartDate = filter;
-                        StartTime = EndTime;
+                        StartTime = endTime;
                     }
                     break;
                 case ReportTimePeriodEnum.month:
@@ -407,7 +409,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.ExportAndReportViewModels
                     if (StartDate < lastMonth)
                     {
                         StartDate = lastMonth;
-                        StartTime = EndTime;
+                        StartTime = endTime;
                     }
                     break;
                 case ReportTimePeriodEnum.custom:

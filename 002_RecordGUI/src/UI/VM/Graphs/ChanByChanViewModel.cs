@@ -76,7 +76,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
             mainDispatcher.Invoke(() =>
             {
                 GraphItems = new ObservableCollection<GraphItemViewModel>();
-                scrollBarSeriesData = new XyDataSeries<DateTime, double>();
+                ScrollBarSeriesData = new XyDataSeries<DateTime, double>();
                 GraphItemViewModel itemVM = null;
 
 

@@ -67,9 +67,11 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
                 if (isVisibleMinMaxLines == value)
                     return;
                 isVisibleMinMaxLines = value;
-                OnPropertyChanged("IsVisible");
-                MinLine.RenderSeries.IsVisible = value;
-                MaxLine.RenderSeries.IsVisible = value;
+                OnPropertyChanged("IsVisibleMinMaxLines");
+                if (MinLine != null)
+                    MinLine.RenderSeries.IsVisible = value;
+                if (MaxLine != null)
+                    MaxLine.RenderSeries.IsVisible = value;
             }
         }
 

@@ -37,6 +37,8 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Settings
         {
             string parameterString = parameter as string;
             bool isVisible = (bool)value;
+            if (!isVisible)
+                return Binding.DoNothing;
             if (parameterString == null)
             {
                 try

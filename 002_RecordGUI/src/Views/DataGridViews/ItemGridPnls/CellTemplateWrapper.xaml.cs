@@ -22,6 +22,7 @@ namespace Melvitia.Record.RecordGUI.Views.DataGridViews.ItemGridPnls
             {
                 if (this.DataContext is SpecialMLSample)
                 {
+                    this.mainGrid.Children.Clear();
                     this.mainGrid.Children.Add(new AlarmChannelCellPnl());
                 }
                 else

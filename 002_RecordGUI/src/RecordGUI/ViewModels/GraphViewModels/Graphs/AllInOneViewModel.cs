@@ -657,7 +657,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
             MainPanel = null;
             SecondaryPanel = null;
             // Create print dialog for one page only
-            PrintPreviewViewModel ppvm = new PrintPreviewViewModel(graphAnalog, graphBinary, RecordData,
+            ppvm = new PrintPreviewViewModel(graphAnalog, graphBinary, RecordData,
                 chartVisualMode, binarChannelsCount);
             // Renders dialog and sets its data context to print dialog main view
             printDialogPanel = new PrintPreviewExport { DataContext = ppvm };
@@ -794,6 +794,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
                 }
 
             }));
+            GraphSettingsData.GraphAllInOneSettings.AxesXSettings.PropertyChanged -= AxesXSettings_PropertyChanged;
             GraphSettingsData.GraphAllInOneSettings.AxesXSettings.PropertyChanged += AxesXSettings_PropertyChanged;
             GraphSettingsData.GraphAllInOneSettings.AxesXSettings.InitializeSharedXRange(
                                         RecordData.PreparedRecordData.MinDateTime, 
@@ -942,8 +943,9 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
                     serializer.Serialize(writer, templateModel);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                IOExceptionDelegate?.Invoke(ex.Message);
                 return;
             }
         }
@@ -999,9 +1001,9 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
                             {
                                 cs.RenderSeries.StrokeThickness = ct.Thickness.Value;
                             }
-                            if (ct.HasSecondYAxis.GetValueOrDefault())
+                            if (ct.HasSecondYAxis.HasValue)
                             {
-                                cs.RenderSeries.YAxisId = "y2ax";
+                                cs.RenderSeries.YAxisId = ct.HasSecondYAxis.Value ? "y2ax" : "yax";
                             }
                             SolidColorBrush scb = ct.GetColor();
                             if (scb != null)
@@ -1096,6 +1098,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
         /// </summary>
         public void Dispose()
         {
+            GraphSettingsData.GraphAllInOneSettings.AxesXSettings.PropertyChanged -= AxesXSettings_PropertyChanged;
             ReleaseGraph();
         }
     }

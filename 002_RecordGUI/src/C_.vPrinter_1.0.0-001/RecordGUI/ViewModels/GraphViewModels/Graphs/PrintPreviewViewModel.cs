@@ -389,6 +389,11 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
 				report.ExportToAdobe(folder, fileName + "_" + "graph");
 			}
 
+			if (imageToExport != null)
+			{
+				imageToExport.Dispose();
+			}
+
 			ResetScrollBarsSetupForPrint();
 		}
 
@@ -669,7 +674,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
 				selectedPrinterItem.PaperSizeName = PageMediaSizeName.ISOA4;
 			}
 
-			selectedPrinterItem.IsLandscape = selectedPrinterItem.Queue.UserPrintTicket.PageOrientation.Value == PageOrientation.Landscape;
+			selectedPrinterItem.IsLandscape = selectedPrinterItem.Queue.UserPrintTicket.PageOrientation.GetValueOrDefault() == PageOrientation.Landscape;
 
 			selectedPrinterItem.CopyNumber = 1;
 			if (selectedPrinterItem.Queue.UserPrintTicket.CopyCount.HasValue)
@@ -688,7 +693,11 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
 				{
 					previewModel.SelectedPrinter = new Printer();
 					previewModel.SelectedPrinter.Queue = previewModel.Printers.FirstOrDefault();
-					this.UpdateSelectedPrinterProperties();
+					if (previewModel.SelectedPrinter.Queue != null)
+					{
+						this.UpdateSelectedPrinterProperties();
+					}
+					previewModel.SelectedPrinter.PropertyChanged += this.PrinterSettingsChanged;
 
 					if (previewModel.SelectedPrinter == null || previewModel.SelectedPrinter.Caps == null)
 					{

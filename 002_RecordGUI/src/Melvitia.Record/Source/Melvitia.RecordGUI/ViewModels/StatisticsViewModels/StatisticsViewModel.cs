@@ -294,7 +294,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.StatisticsViewModels
                 }
             }
 
-            stdValue = Math.Pow((stdValue / countOfActSamples) - Math.Pow(avg, 2), 0.5);
+            stdValue = Math.Pow(Math.Max(0, (stdValue / countOfActSamples) - Math.Pow(avg, 2)), 0.5);
             mktValue = -1 * StatisticsSettingsModel.MKTActivationEnergy / StatisticsSettingsModel.MKTGasConstant / Math.Log(mktValue);
             if (StatisticsSettingsModel.MKTMeasInFahrenheit)
             {
@@ -536,7 +536,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.StatisticsViewModels
                         writer.WriteRow(row);
                 }
                 var explCmd = "/select, " + fullPath;
-                Process.Start("explorer.exe", explCmd);
+                Process.Start("explorer.exe", explCmd)?.Dispose();
                 CreateFileAction?.Invoke(fullPath);
             }
             catch (Exception exp)

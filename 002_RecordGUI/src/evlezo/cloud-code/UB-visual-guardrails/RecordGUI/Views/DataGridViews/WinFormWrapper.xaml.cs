@@ -391,19 +391,20 @@ namespace Melvitia.Record.RecordGUI.Views.DataGridViews
                 left += rectSize + 50;
                 Rectangle rectEnableStatus = new Rectangle(new Point(left, top), squareSize);
                 left += rectSize + 25;
-                graphics.DrawRectangle(new Pen(Color.Black), rectAudioAlarm);
-                graphics.DrawRectangle(new Pen(Color.Black), rectAlarmOutput);
-                graphics.DrawRectangle(new Pen(Color.Black), rectMeasurementError);
-                graphics.DrawRectangle(new Pen(Color.Black), rectSelfTestError);
-                graphics.DrawRectangle(new Pen(Color.Black), rectExternalPowerLost);
-                graphics.DrawRectangle(new Pen(Color.Black), rectConfigurationError);
-                graphics.DrawRectangle(new Pen(Color.Black), rectMemoryLimitReached);
-                graphics.DrawRectangle(new Pen(Color.Black), rectRTCError);
-                graphics.DrawRectangle(new Pen(Color.Black), rectEnableStatus);
+                graphics.DrawRectangle(Pens.Black, rectAudioAlarm);
+                graphics.DrawRectangle(Pens.Black, rectAlarmOutput);
+                graphics.DrawRectangle(Pens.Black, rectMeasurementError);
+                graphics.DrawRectangle(Pens.Black, rectSelfTestError);
+                graphics.DrawRectangle(Pens.Black, rectExternalPowerLost);
+                graphics.DrawRectangle(Pens.Black, rectConfigurationError);
+                graphics.DrawRectangle(Pens.Black, rectMemoryLimitReached);
+                graphics.DrawRectangle(Pens.Black, rectRTCError);
+                graphics.DrawRectangle(Pens.Black, rectEnableStatus);
 
                 var st = value as SpecialMLSample;
-                graphics.DrawString(st.ActionText, cellStyle.Font, new SolidBrush(cellStyle.ForeColor),
-                    new RectangleF(left, top, 250, 15));
+                using (var foreBrush = new SolidBrush(cellStyle.ForeColor))
+                    graphics.DrawString(st.ActionText, cellStyle.Font, foreBrush,
+                        new RectangleF(left, top, 250, 15));
                 if (st.AudioAlarmActive)
                 {
                     graphics.FillRectangle(Brushes.Red, rectAudioAlarm);
@@ -478,19 +479,20 @@ namespace Melvitia.Record.RecordGUI.Views.DataGridViews
                 left += rectSize + 50;
                 Rectangle rectLowBattery = new Rectangle(new Point(left, top), squareSize);
                 left += rectSize + 25;
-                graphics.DrawRectangle(new Pen(Color.Black), rectAudioAlarm);
-                graphics.DrawRectangle(new Pen(Color.Black), rectLEDSignaling);
-                graphics.DrawRectangle(new Pen(Color.Black), rectMeasurementError);
-                graphics.DrawRectangle(new Pen(Color.Black), rectExternalPowerLost);
-                graphics.DrawRectangle(new Pen(Color.Black), rectConfigurationError);
-                graphics.DrawRectangle(new Pen(Color.Black), rectMemoryLimitReached);
-                graphics.DrawRectangle(new Pen(Color.Black), rectRTCError);
-                graphics.DrawRectangle(new Pen(Color.Black), rectLowBattery);
+                graphics.DrawRectangle(Pens.Black, rectAudioAlarm);
+                graphics.DrawRectangle(Pens.Black, rectLEDSignaling);
+                graphics.DrawRectangle(Pens.Black, rectMeasurementError);
+                graphics.DrawRectangle(Pens.Black, rectExternalPowerLost);
+                graphics.DrawRectangle(Pens.Black, rectConfigurationError);
+                graphics.DrawRectangle(Pens.Black, rectMemoryLimitReached);
+                graphics.DrawRectangle(Pens.Black, rectRTCError);
+                graphics.DrawRectangle(Pens.Black, rectLowBattery);
 
                 sample = value as SpecialULSample;
                 isGsmError = (value as SpecialULSample).IsModemErr;
-                graphics.DrawString(sample.ActionText, cellStyle.Font, new SolidBrush(cellStyle.ForeColor),
-                    new RectangleF(left, top, 100, 15));
+                using (var foreBrush = new SolidBrush(cellStyle.ForeColor))
+                    graphics.DrawString(sample.ActionText, cellStyle.Font, foreBrush,
+                        new RectangleF(left, top, 100, 15));
                 left += 100;
                 if (isGsmError)
                 {
