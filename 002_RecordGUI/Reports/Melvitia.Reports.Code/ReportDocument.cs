@@ -413,7 +413,7 @@ namespace Melvitia.Reports.Code
         /// <summary>Makes the text writable with the standard fonts: accents dropped, a few signs spelled out, others '?'.</summary>
         private static string PdfText(string text)
         {
-            var result = new StringBuilder(text.Length);
+            var result = new StringBuilder(text?.Length ?? 0);
             foreach (char c in (text ?? string.Empty).Normalize(NormalizationForm.FormD))
             {
                 if (c >= ' ' && c <= '~' || PdfExtraChars.IndexOf(c) >= 0)

@@ -566,7 +566,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
 		private PageMediaSizeName GetPageMediaSizeName(String aName)
 		{
 			PageMediaSizeName pageMedia = PageMediaSizeName.Unknown;
-			if (!this.PreviewModel.SelectedPrinter.Queue.UserPrintTicket.PageMediaSize.PageMediaSizeName.HasValue)
+			if (String.IsNullOrEmpty(aName))
 			{
 				return pageMedia;
 			}
@@ -796,7 +796,8 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
 			Double currentDpiX = 96;
 			Double currentDpiY = 96;
 
-			using (Graphics gr = Graphics.FromImage(new Bitmap(50, 50)))
+			using (Bitmap dpiBitmap = new Bitmap(50, 50))
+			using (Graphics gr = Graphics.FromImage(dpiBitmap))
 			{
 				currentDpiX = gr.DpiX;
 				currentDpiY = gr.DpiY;
