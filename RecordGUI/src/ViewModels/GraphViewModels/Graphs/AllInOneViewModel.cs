@@ -741,7 +741,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
                     rs.IsDigitalLine = item.IsBinar;
 
                     // Creates a new channel series view model
-                    VisionChartSerivesVM chartSVM = new VisionChartSerivesVM(item.Data, rs);
+                    VisionChartSeriesVM chartSVM = new VisionChartSeriesVM(item.Data, rs);
                     chartSVM.ChangeY2AxisVisibilityAction += Y2AxisIsShownSet;
                     if (item.IsBinar)
                     {

@@ -22,10 +22,10 @@ using System.Windows.Input;
 
 namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs.SciChartInheritance
 {
-    public class VisionChartSerivesVM : ChartSeriesViewModel
+    public class VisionChartSeriesVM : ChartSeriesViewModel
     {
         public Action ChangeY2AxisVisibilityAction;
-        public VisionChartSerivesVM(IDataSeries dataSeries, IRenderableSeries renderSeries) : base(dataSeries, renderSeries)
+        public VisionChartSeriesVM(IDataSeries dataSeries, IRenderableSeries renderSeries) : base(dataSeries, renderSeries)
         {
             ChangeY2AxisVisibilityCommand = new RelayCommand(o => { ChangeY2AxisVisibilityAction?.Invoke(); });
         }

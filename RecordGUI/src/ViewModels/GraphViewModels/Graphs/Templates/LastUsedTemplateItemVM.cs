@@ -8,7 +8,6 @@ using Microsoft.Win32;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using DataSeriesType = Melvitia.Record.RecordGUI.Models.GraphModels.DataSeriesType;
 
 namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs.Templates
 {
