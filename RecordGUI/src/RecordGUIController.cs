@@ -372,8 +372,8 @@ namespace Melvitia.Record.RecordGUI
         private void InitializeChartTools(ObservableCollection<ToolItemViewModel> graphAllInOneTools, ObservableCollection<ToolItemViewModel> graphChanByChanTools)
         {
             #region graphAllInOnes
-            string toolAllInOneZoomShowAllBtnSel = ResourceHelper.FindPathFromResources("RecIconBtnChartPartZoomAll");
-            string toolAllInOneZoomShowAllBtn = ResourceHelper.FindPathFromResources("RecIconBtnChartPartZoomAllSel");
+            string toolAllInOneZoomShowAllBtn = ResourceHelper.FindPathFromResources("RecIconBtnChartPartZoomAll");
+            string toolAllInOneZoomShowAllBtnSel = ResourceHelper.FindPathFromResources("RecIconBtnChartPartZoomAllSel");
             string toolAllInOnePrintBtn = ResourceHelper.FindPathFromResources("RecIconBtnChartPartPrint");
             string toolAllInOnePrintBtnSel = ResourceHelper.FindPathFromResources("RecIconBtnChartPartPrintSel");
             string toolAllInOneCopyToClipboardBtn = ResourceHelper.FindPathFromResources("RecIconBtnCopyToClipboard");
@@ -386,7 +386,7 @@ namespace Melvitia.Record.RecordGUI
             string toolAllInOneHelpBtnSel = ResourceHelper.FindPathFromResources("RecIconBtnChartPartHelpSel");
 
             // show all
-            ToolButtonViewModel toolAllInOneZoomShowAll = new ToolButtonViewModel(toolAllInOneZoomShowAllBtnSel, toolAllInOneZoomShowAllBtn,
+            ToolButtonViewModel toolAllInOneZoomShowAll = new ToolButtonViewModel(toolAllInOneZoomShowAllBtn, toolAllInOneZoomShowAllBtnSel,
                                                          StrLocal.FixRecGUIHintBtnZoomShowAll,
                                                          (o) =>
                                                          {
@@ -489,7 +489,7 @@ namespace Melvitia.Record.RecordGUI
 
             #region graphChanByChans
             // show all
-            var toolChanByChanZoomShowAll = new ToolButtonViewModel(toolAllInOneZoomShowAllBtnSel, toolAllInOneZoomShowAllBtn,
+            var toolChanByChanZoomShowAll = new ToolButtonViewModel(toolAllInOneZoomShowAllBtn, toolAllInOneZoomShowAllBtnSel,
                                                          StrLocal.FixRecGUIHintBtnZoomShowAll,
                                                          (o) =>
                                                          {

@@ -50,7 +50,7 @@ namespace RecordGUI.Tests
             Assert.True(modem.IsModemErr);
             ModemSampleULogger clicked = null;
             model.ClickedOnULAlarmSample += (s, e) => clicked = e.SpecialULSample;
-            modem.ClicedkOnMe();
+            modem.ClickedOnMe();
             Assert.Equal(0x10u, clicked.ModemErrorCode);
 
             // Without a filter the table shows the prepared rows.

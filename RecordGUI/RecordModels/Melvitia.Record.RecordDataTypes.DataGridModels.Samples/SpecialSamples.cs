@@ -91,7 +91,7 @@ namespace Melvitia.Record.RecordDataTypes.DataGridModels.Samples
         /// <summary>
         /// The user clicked the cell: shows its modem error.
         /// </summary>
-        public void ClicedkOnMe()
+        public void ClickedOnMe()
         {
             onModemSampleClicked(modemSample);
         }

@@ -44,11 +44,11 @@ namespace Melvitia.Reports.ReportTotal
     /// <summary>One channel of the full report: comment, approver, preset result, record file and chart.</summary>
     public class ParamsChannel
     {
-        public ParamsChannel(string comment, string approvedBy, bool flag, string recordFileName, Image chart)
+        public ParamsChannel(string comment, string approvedBy, bool passed, string recordFileName, Image chart)
         {
             Comment = comment;
             ApprovedBy = approvedBy;
-            Flag = flag;
+            Passed = passed;
             RecordFileName = recordFileName;
             Chart = chart;
         }
@@ -56,7 +56,7 @@ namespace Melvitia.Reports.ReportTotal
         internal string Comment { get; }
         internal string ApprovedBy { get; }
         /// <summary>The preset check result (passed), used when OptionsCode is 3.</summary>
-        internal bool Flag { get; }
+        internal bool Passed { get; }
         internal string RecordFileName { get; }
         internal Image Chart { get; }
     }

@@ -79,7 +79,7 @@ namespace Melvitia.Reports.ReportTotal
                         document.AddLine(true, "Result", alarm || error ? "Failed (alarm or error in the period)" : "Passed");
                         break;
                     case 3:
-                        document.AddLine(true, "Result", channel.Flag ? "Passed" : "Failed");
+                        document.AddLine(true, "Result", channel.Passed ? "Passed" : "Failed");
                         break;
                 }
                 document.AddLine(true, "Approved by", string.IsNullOrEmpty(channel.ApprovedBy) ? "________________" : channel.ApprovedBy);

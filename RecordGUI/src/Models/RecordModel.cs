@@ -96,7 +96,7 @@ namespace Melvitia.Record.RecordGUI.Models
 
         public static CommonModel Filtering(CommonModel aPreparedRecordData, FilterModel aFilterData, RecordModel aRecordModel)
         {
-            Header filterDevice = new Header();
+            Header filteredHeader = new Header();
             Device deviceDataGrid = new Device(aPreparedRecordData.Header.Device); // создаем новый deviceDataGrid под фильтр
             foreach (ColumnDataGrid column in aPreparedRecordData.Header.Device.Columns)
             {
@@ -109,13 +109,13 @@ namespace Melvitia.Record.RecordGUI.Models
                         deviceDataGrid.Columns.Add(column);
                 }
             }
-            filterDevice.Device = deviceDataGrid;
+            filteredHeader.Device = deviceDataGrid;
 
             if (!aFilterData.IsActive)
             {
-                return new CommonModel(filterDevice, aPreparedRecordData.Data, aFilterData.DateTimeFilter.From, aFilterData.DateTimeFilter.To, aPreparedRecordData.HasGSMErrors);
+                return new CommonModel(filteredHeader, aPreparedRecordData.Data, aFilterData.DateTimeFilter.From, aFilterData.DateTimeFilter.To, aPreparedRecordData.HasGSMErrors);
             }
-            return new CommonModel(filterDevice, aRecordModel.CreateDataGridSource(filterDevice, aFilterData), aFilterData.DateTimeFilter.From, aFilterData.DateTimeFilter.To, aPreparedRecordData.HasGSMErrors);
+            return new CommonModel(filteredHeader, aRecordModel.CreateDataGridSource(filteredHeader, aFilterData), aFilterData.DateTimeFilter.From, aFilterData.DateTimeFilter.To, aPreparedRecordData.HasGSMErrors);
         }
         #endregion
 
@@ -129,7 +129,7 @@ namespace Melvitia.Record.RecordGUI.Models
 
     public abstract class RecordWithVirtualizationChannelsModel : RecordModel
     {
-        protected abstract int MaxChannelCout { get; } 
+        protected abstract int MaxChannelCount { get; } 
         public RecordWithVirtualizationChannelsModel(RecordData aRecordData, string aSourceFileName, VisionDataModel.VisionDataModel aVisionData)
             : base(aRecordData, aSourceFileName, aVisionData)
         {

@@ -62,7 +62,7 @@ namespace Melvitia.Record.RecordGUI.Models.Commeter
             foreach (dynamic item in PrepareData(header, filterData, out _))
             {
                 RecordSample sample = item.HelpSample;
-                Int32 channelId = item.DeviceID;
+                Int32 channelId = item.ChannelID;
                 Int32 index = header.Device.Columns.FindIndex(c => c is GridChannel && (c as GridChannel).MergeChannels.Contains(channelId));
                 Sample cell = index < 0 ? null : ConvertData.ConvertRecordSampleToGridSample(sample, header.Device.Columns[index] as GridChannel);
                 if (cell == null) continue;
@@ -85,7 +85,7 @@ namespace Melvitia.Record.RecordGUI.Models.Commeter
                         (z, k) => new { HelpDevice = z, HelpChannel = k }).
                     Join(RecordData.Samples, c => c.HelpChannel.Id, d => d.ChannelId,
                         (c, d) => new { HelpDeviceChannel = c, HelpSample = d }).
-                        Select(c => new { DeviceID = c.HelpDeviceChannel.HelpChannel.Id, HelpSample = c.HelpSample }).ToList();
+                        Select(c => new { ChannelID = c.HelpDeviceChannel.HelpChannel.Id, HelpSample = c.HelpSample }).ToList();
             }
             else
             {                             
@@ -97,7 +97,7 @@ namespace Melvitia.Record.RecordGUI.Models.Commeter
                     Join(RecordData.Samples, c => c.HelpChannel.Id, d => d.ChannelId,
                         (c, d) => new { HelpDeviceChannel = c, HelpSample = d }).
                         Where(c=> ((fromDateTime <= c.HelpSample.DateTime) && (c.HelpSample.DateTime <= toDateTime))).
-                        Select(c => new { DeviceID = c.HelpDeviceChannel.HelpChannel.Id, HelpSample = c.HelpSample }).ToList();
+                        Select(c => new { ChannelID = c.HelpDeviceChannel.HelpChannel.Id, HelpSample = c.HelpSample }).ToList();
                 isFirstRow = RecordData.MinDateTime >= fromDateTime;
             }
             return result;

@@ -25,7 +25,7 @@ namespace Melvitia.Record.RecordGUI.Models.Multilogger
         /// <summary>
         /// Maksymalna ilość Channels na ekranie z virtualizacją
         /// </summary>
-        protected override int MaxChannelCout => 16;
+        protected override int MaxChannelCount => 16;
 
 
 

@@ -9,7 +9,7 @@ namespace Melvitia.Record.RecordGUI.Models.ULogger
     {
         public override bool IsFullVersion { get { return VisionData.ULoggerData == null ? false : VisionData.ULoggerData.IsFullLicence; } }
 
-        protected override int MaxChannelCout => 13;
+        protected override int MaxChannelCount => 13;
 
         public RecordULoggerModel(RecordData aRecordData, string aSourceFileName, VisionDataModel.VisionDataModel aVisionData)
             : base(aRecordData, aSourceFileName, aVisionData)

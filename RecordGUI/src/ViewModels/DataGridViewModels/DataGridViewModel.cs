@@ -142,7 +142,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.DataGridViewModels
             Load();
             SetGoToDateTime(aRecordData.FilteredRecordData.MinDateTime);
             initCommands();
-            RecordData.ClickedOnULAlarmSample += (object sende, RecordModel.ClickedOnULAlarmSampleEventArgs e) => {
+            RecordData.ClickedOnULAlarmSample += (object sender, RecordModel.ClickedOnULAlarmSampleEventArgs e) => {
                 if (HelpViewModel is ULoggerHelpViewModel)
                 {
                     (HelpViewModel as ULoggerHelpViewModel).SetContentOnModemError(e.SpecialULSample);

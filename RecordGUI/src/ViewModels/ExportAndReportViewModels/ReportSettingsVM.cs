@@ -275,15 +275,15 @@ namespace Melvitia.Record.RecordGUI.ViewModels.ExportAndReportViewModels
                 if (start > end) end = start.AddSeconds(1);
                 // to create temporary image
                 object container = exportAndReportWrapper.GoToGraphsByChan.Invoke(start, end).FindName("ChanByChanItems");
-                ItemsControl listView = null;
+                ItemsControl itemsControl = null;
                 if (container != null)
                     if (container is ItemsControl)
-                        listView = (ItemsControl)container;
-                List<System.Drawing.Image> gdiImages = new List<System.Drawing.Image>(listView.Items.Count);
-                foreach (var item in listView.Items)
+                        itemsControl = (ItemsControl)container;
+                List<System.Drawing.Image> gdiImages = new List<System.Drawing.Image>(itemsControl.Items.Count);
+                foreach (var item in itemsControl.Items)
                 {
                     System.Drawing.Image gdiImage = null;
-                    DependencyObject dependency = listView.ItemContainerGenerator.ContainerFromItem(item);
+                    DependencyObject dependency = itemsControl.ItemContainerGenerator.ContainerFromItem(item);
                     ContentPresenter contentPresenter = null;
                     if (dependency is ContentPresenter)
                     {
@@ -397,10 +397,10 @@ namespace Melvitia.Record.RecordGUI.ViewModels.ExportAndReportViewModels
                     }
                     break;
                 case ReportTimePeriodEnum.week:
-                    DateTime filter = EndDate.AddDays(-7);
-                    if (StartDate < filter)
+                    DateTime lastWeek = EndDate.AddDays(-7);
+                    if (StartDate < lastWeek)
                     {
-                        StartDate = filter;
+                        StartDate = lastWeek;
                         StartTime = endTime;
                     }
                     break;

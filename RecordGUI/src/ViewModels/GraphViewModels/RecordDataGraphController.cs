@@ -220,18 +220,18 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels
 
         if (dataSample is AnalogAverageSample)
         {
-          var tmpSample = dataSample as AnalogAverageSample;
+          var averageSample = dataSample as AnalogAverageSample;
 
           var xyDSMin = item.DataMin as XyDataSeries<DateTime, double>;
           var xyDSMax = item.DataMax as XyDataSeries<DateTime, double>;
 
-          if (tmpSample.Value.State == FloatStateEnum.OK && tmpSample.ValueMin.State == FloatStateEnum.OK) //no overflow
-            xyDSMin.Append(sampleTime, (double)tmpSample.ValueMin.Value);
+          if (averageSample.Value.State == FloatStateEnum.OK && averageSample.ValueMin.State == FloatStateEnum.OK) //no overflow
+            xyDSMin.Append(sampleTime, (double)averageSample.ValueMin.Value);
           else
             xyDSMin.Append(sampleTime, double.NaN);
 
-          if (tmpSample.Value.State == FloatStateEnum.OK && tmpSample.ValueMax.State == FloatStateEnum.OK) //no overflow
-            xyDSMax.Append(sampleTime, (double)tmpSample.ValueMax.Value);
+          if (averageSample.Value.State == FloatStateEnum.OK && averageSample.ValueMax.State == FloatStateEnum.OK) //no overflow
+            xyDSMax.Append(sampleTime, (double)averageSample.ValueMax.Value);
           else
             xyDSMax.Append(sampleTime, double.NaN);
         }
@@ -260,9 +260,9 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels
     {
       XyDataSeries<DateTime, double> xyDataSeries = dataSeries as XyDataSeries<DateTime, double>;
 
-      var index = alarmRanges.FirstOrDefault(o => !o.IsUsed);
+      var firstUnused = alarmRanges.FirstOrDefault(o => !o.IsUsed);
 
-      for (int i = index == null ? alarmRanges.Count : alarmRanges.IndexOf(index); i < alarmRanges.Count; i++)
+      for (int i = firstUnused == null ? alarmRanges.Count : alarmRanges.IndexOf(firstUnused); i < alarmRanges.Count; i++)
       {
         if (!alarmRanges[i].StartPoint.IsUsed)
         {
@@ -390,18 +390,18 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels
       }
     }
 
-    void CreateNewAlarmPoint(List<AlarmRange> ArList, DateTime dt, double val)
+    void CreateNewAlarmPoint(List<AlarmRange> alarmRanges, DateTime dt, double val)
     {
       var obj = new AlarmRange(dt);
       obj.StartPoint.Y = val;
       obj.StartPoint.WasDrawn = true;
       obj.StartPoint.LabelShared = true;
-      ArList.Add(obj);
+      alarmRanges.Add(obj);
     }
 
-    void SetEndPoint(List<AlarmRange> ArList, DateTime dt, double val)
+    void SetEndPoint(List<AlarmRange> alarmRanges, DateTime dt, double val)
     {
-      var obj = ArList.LastOrDefault(o => !o.EndPoint.X.HasValue);
+      var obj = alarmRanges.LastOrDefault(o => !o.EndPoint.X.HasValue);
 
       if (obj != null)
       {
@@ -530,7 +530,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels
 
     }
 
-    void FillData(SharedSeriesDataItem item, Record.RecordDataTypes.DataGridModels.CommonModel recVM, int colIdx)
+    void FillData(SharedSeriesDataItem item, Record.RecordDataTypes.DataGridModels.CommonModel commonModel, int colIdx)
     {
       LastDataPoint lastDataPoint = null;
 
@@ -540,7 +540,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels
       DateTime lastDateTime = DateTime.MinValue;
 
       //prepare datafor display
-      foreach (object[] data in recVM.Data)
+      foreach (object[] data in commonModel.Data)
       {
         prevSampleDateTime = lastDateTime;
 
@@ -652,9 +652,9 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels
       chanByChanVM.Load(seriesDataContainer);
       allInOneVM.Load(BinarChannelsCount, TotalChannelsCount, seriesDataContainer);
 
-      double BGH = 80 * BinarChannelsCount;
-      if (BinarChannelsCount > 0 && BGH < (140)) BGH = 140;
-      allInOneVM.BinarViewModel.BinarGraphHeight = BGH;
+      double binarGraphHeight = 80 * BinarChannelsCount;
+      if (BinarChannelsCount > 0 && binarGraphHeight < (140)) binarGraphHeight = 140;
+      allInOneVM.BinarViewModel.BinarGraphHeight = binarGraphHeight;
     }
 
     #endregion //Load

@@ -131,9 +131,9 @@ namespace Melvitia.Record.RecordGUI.ViewModels.StatisticsViewModels
             ComputePeriodStats();
         }
 
-        private BinaryStatisticsChannel ComputeBinaryChannel(int colIdx, CommonModel recordDataViewModel, DateTime? from = null, DateTime? to = null)
+        private BinaryStatisticsChannel ComputeBinaryChannel(int colIdx, CommonModel commonModel, DateTime? from = null, DateTime? to = null)
         {
-            var Chanel = recordDataViewModel.Header.Device.Columns[colIdx] as BinaryChannel;
+            var channel = commonModel.Header.Device.Columns[colIdx] as BinaryChannel;
 
             bool currentState = false;
             bool isFirstRec = true;
@@ -145,7 +145,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.StatisticsViewModels
             ushort cntChangesOn = 0;
             ushort cntChangesOff = 0;
             ushort cntInt = 0;
-            foreach (object[] row in recordDataViewModel.Data)
+            foreach (object[] row in commonModel.Data)
             {
                 if (colIdx >= row.Count())
                     continue;
@@ -201,17 +201,17 @@ namespace Melvitia.Record.RecordGUI.ViewModels.StatisticsViewModels
                 isFirstRec = false;
             }
 
-            string channelName = $"{Chanel.Description} {Chanel.SignalName}";
+            string channelName = $"{channel.Description} {channel.SignalName}";
 
-            var binStatCh = new BinaryStatisticsChannel(channelName, Chanel.StateHTitle, Chanel.StateLTitle
+            var binStatCh = new BinaryStatisticsChannel(channelName, channel.StateHTitle, channel.StateLTitle
                 , timeSpanOn, timeSpanOff, timeSpanInt, cntChangesOn, cntChangesOff, cntInt);          
 
             return binStatCh;
         }
 
-        private AnalogStatisticsChannel ComputeAnalogChannel(int colIdx, CommonModel recordDataViewModel, DateTime? from = null, DateTime? to = null)
+        private AnalogStatisticsChannel ComputeAnalogChannel(int colIdx, CommonModel commonModel, DateTime? from = null, DateTime? to = null)
         {
-            var Chanel = recordDataViewModel.Header.Device.Columns[colIdx] as AnalogChannel;
+            var channel = commonModel.Header.Device.Columns[colIdx] as AnalogChannel;
 
             uint countOfSamples = 0;
             uint countOfActSamples = 0;
@@ -229,7 +229,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.StatisticsViewModels
             var dtPrev = DateTime.MinValue;
             var sampRate = TimeSpan.MinValue;
 
-            foreach (object[] row in recordDataViewModel.Data)
+            foreach (object[] row in commonModel.Data)
             {
                 if (colIdx >= row.Count())
                     continue;
@@ -261,33 +261,33 @@ namespace Melvitia.Record.RecordGUI.ViewModels.StatisticsViewModels
                     isFirstRec = false;
                 }
 
-                var doubleSample = sample as AnalogSample;
+                var analogSample = sample as AnalogSample;
                 countOfSamples++;
-                if (doubleSample.Value.State == FloatStateEnum.Valid)
+                if (analogSample.Value.State == FloatStateEnum.Valid)
                 {
                     countOfActSamples++;
                     isAllOnlyError = false;
 
-                    if (doubleSample.Value.Value < min)
+                    if (analogSample.Value.Value < min)
                     {
-                        min = doubleSample.Value.Value;
+                        min = analogSample.Value.Value;
                     }
-                    if (doubleSample.Value.Value > max)
+                    if (analogSample.Value.Value > max)
                     {
-                        max = doubleSample.Value.Value;
+                        max = analogSample.Value.Value;
                     }
 
-                    avg = (doubleSample.Value.Value - avg) / countOfActSamples + avg;
+                    avg = (analogSample.Value.Value - avg) / countOfActSamples + avg;
 
-                    ComputeMKT(doubleSample.Value.Value, countOfActSamples, ref mktValue);
-                    ComputeStd(doubleSample.Value.Value, countOfActSamples, ref stdValue);
+                    ComputeMKT(analogSample.Value.Value, countOfActSamples, ref mktValue);
+                    ComputeStd(analogSample.Value.Value, countOfActSamples, ref stdValue);
                 }
                 else
                 {
-                    bool IfFTE = recordDataViewModel.Header.Device.Type == Melvitia.Types.DevType.FrostTurt; //use original calibration FTE
-                    if (!(doubleSample.Value.State == FloatStateEnum.FTESensorType && 
-                        doubleSample.Value.Value == 57f &&
-                        IfFTE == true)) //(val = 57 sensorType = 4) is calibration on prev(original) logger FTE and not an error
+                    bool isFte = commonModel.Header.Device.Type == Melvitia.Types.DevType.FrostTurt; //use original calibration FTE
+                    if (!(analogSample.Value.State == FloatStateEnum.FTESensorType && 
+                        analogSample.Value.Value == 57f &&
+                        isFte == true)) //(val = 57 sensorType = 4) is calibration on prev(original) logger FTE and not an error
                     {
                         isError = true;
                     }                        
@@ -305,9 +305,9 @@ namespace Melvitia.Record.RecordGUI.ViewModels.StatisticsViewModels
                 mktValue = mktValue - StatisticsSettingsModel.CelsiusToKelvinShift;
             }
 
-            string channelName = $"{Chanel.Description} {Chanel.QuantityName} {Chanel.QuantityUnit}";
+            string channelName = $"{channel.Description} {channel.QuantityName} {channel.QuantityUnit}";
 
-            var analogStatChannel = new AnalogStatisticsChannel(channelName, Chanel.QuantityDecs, isError,
+            var analogStatChannel = new AnalogStatisticsChannel(channelName, channel.QuantityDecs, isError,
                 isAllOnlyError, sampRateChange, countOfActSamples, min, max, avg, mktValue, stdValue);
 
             return analogStatChannel;
@@ -379,11 +379,11 @@ namespace Melvitia.Record.RecordGUI.ViewModels.StatisticsViewModels
 
                         var fromDate = new DateTime(RecordData.FilteredRecordData.MinDateTime.Year,
                             RecordData.FilteredRecordData.MinDateTime.Month, 1, 0, 0, 0);
-                        var toData = fromDate.AddMonths(1).AddMilliseconds(-10);
+                        var toDate = fromDate.AddMonths(1).AddMilliseconds(-10);
 
                         do
                         {                         
-                            var stat = ComputeAnalogChannel(i, RecordData.FilteredRecordData, fromDate, toData);
+                            var stat = ComputeAnalogChannel(i, RecordData.FilteredRecordData, fromDate, toDate);
 
                             var culture = new CultureInfo(RecordData.VisionData.ProgramCulture.Name);
                             string monthName = culture.DateTimeFormat.GetMonthName(fromDate.Month);
@@ -393,7 +393,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.StatisticsViewModels
                             statPeriod.StatsData.Add(stat);
 
                             fromDate = fromDate.AddMonths(1);
-                            toData = fromDate.AddMonths(1).AddMilliseconds(-10);
+                            toDate = fromDate.AddMonths(1).AddMilliseconds(-10);
                         } while (fromDate < RecordData.FilteredRecordData.MaxDateTime);
 
                         AnalogStatsChannelPerPeriods.Add(statPeriod);
@@ -408,11 +408,11 @@ namespace Melvitia.Record.RecordGUI.ViewModels.StatisticsViewModels
                         };
                         var fromDate = new DateTime(RecordData.FilteredRecordData.MinDateTime.Year,
                             RecordData.FilteredRecordData.MinDateTime.Month, 1, 0, 0, 0);
-                        var toData = fromDate.AddMonths(1).AddMilliseconds(-10);
+                        var toDate = fromDate.AddMonths(1).AddMilliseconds(-10);
 
                         do
                         {
-                            var stat = ComputeBinaryChannel(i, RecordData.FilteredRecordData, fromDate, toData);
+                            var stat = ComputeBinaryChannel(i, RecordData.FilteredRecordData, fromDate, toDate);
                             var culture = new CultureInfo(RecordData.VisionData.ProgramCulture.Name);
                             string monthName = culture.DateTimeFormat.GetMonthName(fromDate.Month);
 
@@ -421,7 +421,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.StatisticsViewModels
                             statPeriod.StatsData.Add(stat);
 
                             fromDate = fromDate.AddMonths(1);
-                            toData = fromDate.AddMonths(1).AddMilliseconds(-10);
+                            toDate = fromDate.AddMonths(1).AddMilliseconds(-10);
                         } while (fromDate < RecordData.FilteredRecordData.MaxDateTime);
 
                         BinaryStatsChannelPerPeriods.Add(statPeriod);

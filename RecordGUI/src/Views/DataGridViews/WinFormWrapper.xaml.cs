@@ -543,7 +543,7 @@ namespace Melvitia.Record.RecordGUI.Views.DataGridViews
 
             if (GetValue(e.RowIndex) is SpecialULSample clickedSample && clickedSample.IsModemErr)
             {
-                clickedSample.ClicedkOnMe();
+                clickedSample.ClickedOnMe();
             }
         }
     }

@@ -4,7 +4,6 @@ using Melvitia.Record.RecordGUI.Models.GraphModels;
 using Melvitia.Turtle.ControlLibrary.Graphs;
 using System;
 using System.Windows;
-using XyDataSeriesInt32 = Abt.Controls.SciChart.Model.DataSeries.XyDataSeries<System.DateTime, double>;
 
 namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
 {
@@ -51,7 +50,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
         }
         #endregion
 
-        #region Battery Idle
+        #region Chart Parts
         private AllInOneViewPortManager viewPortMngr;
         public AllInOneViewPortManager ViewPortMngr
         {
@@ -114,7 +113,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
             GraphSettingsData = aGraphSettingsData;
             itemVM = new GraphItemViewModel(aGraphSettingsData);
             binarGraphHeight = 0.0;
-            scrollBarSeriesData = new XyDataSeriesInt32();
+            scrollBarSeriesData = new XyDataSeries<DateTime, double>();
         }
         #endregion
 
@@ -138,8 +137,8 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
         {
             if (from <= to)
             {
-                (ScrollBarSeriesData as XyDataSeriesInt32).Append(from, 0);
-                (ScrollBarSeriesData as XyDataSeriesInt32).Append(to, 0);
+                (ScrollBarSeriesData as XyDataSeries<DateTime, double>).Append(from, 0);
+                (ScrollBarSeriesData as XyDataSeries<DateTime, double>).Append(to, 0);
             }
         }
         #endregion

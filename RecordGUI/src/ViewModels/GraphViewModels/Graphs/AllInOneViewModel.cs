@@ -420,14 +420,14 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
 
         private void Y2AxisIsShownSet()
         {
-            bool val = false;
+            bool anySeriesOnY2Axis = false;
             if (AnalogViewModel != null && AnalogViewModel.ItemVM != null)
             {
                 foreach (IChartSeriesViewModel cs in AnalogViewModel.ItemVM.SeriesViewModels)
                 {
                     if (cs.RenderSeries != null)
                     {
-                        val = val || (cs.RenderSeries.YAxisId == "y2ax");
+                        anySeriesOnY2Axis = anySeriesOnY2Axis || (cs.RenderSeries.YAxisId == "y2ax");
                     }
                 }
             }
@@ -437,39 +437,39 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
                 {
                     if (cs.RenderSeries != null)
                     {
-                        val = val || (cs.RenderSeries.YAxisId == "y2ax");
+                        anySeriesOnY2Axis = anySeriesOnY2Axis || (cs.RenderSeries.YAxisId == "y2ax");
                     }
                 }
             }
-            Y2AxisIsShown = val;
+            Y2AxisIsShown = anySeriesOnY2Axis;
         }
 
         private void HideShowAllSeries()
         {
-            bool first = false;
+            bool keptOneVisible = false;
             IsAllSeriesVisible = !IsAllSeriesVisible;
             foreach (IChartSeriesViewModel cs in AnalogViewModel.ItemVM.SeriesViewModels)
             {
                 if (IsAllSeriesVisible) cs.RenderSeries.IsVisible = true;
                 else
                 {
-                    if (cs.RenderSeries.IsVisible && !first)
+                    if (cs.RenderSeries.IsVisible && !keptOneVisible)
                     {
-                        first = true;
+                        keptOneVisible = true;
                         continue;
                     }
                     cs.RenderSeries.IsVisible = false;
                 }
             }
-            first = false;
+            keptOneVisible = false;
             foreach (IChartSeriesViewModel cs in BinarViewModel.ItemVM.SeriesViewModels)
             {
                 if (IsAllSeriesVisible) cs.RenderSeries.IsVisible = true;
                 else
                 {
-                    if (cs.RenderSeries.IsVisible && !first)
+                    if (cs.RenderSeries.IsVisible && !keptOneVisible)
                     {
-                        first = true;
+                        keptOneVisible = true;
                         continue;
                     }
                     cs.RenderSeries.IsVisible = false;
@@ -959,17 +959,17 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
             LoadTemplateVM templateVM = new LoadTemplateVM(GraphSettingsData.DataFolderPath, RecordData,
                 analogViewModel, binarViewModel);
             dialogView.DataContext = templateVM;
-            templateVM.CloseLoadTemleteDialogEvent += () =>
+            templateVM.CloseLoadTemplateDialogEvent += () =>
             {
                 PrintDialogScrollBarVisibility = ScrollBarVisibility.Auto;
                 DialogPanel = null;
                 IsDialogPanelVisible = false;
             };
-            templateVM.LoadedTempleteEvent += (AllInOneTemplateModel allInOneTemplateModel) =>
+            templateVM.LoadedTemplateEvent += (AllInOneTemplateModel allInOneTemplateModel) =>
             {
                 double xAxisOffsetPercent = GraphSettingsData.GraphAllInOneSettings.AxesXSettings.OffSetPercent / 100.0;
-                TimeSpan recordLenght = RecordData.RecordData.MaxDateTime - RecordData.RecordData.MinDateTime;
-                long xAxisOffsetTicks = (long)(recordLenght.Ticks * xAxisOffsetPercent);
+                TimeSpan recordLength = RecordData.RecordData.MaxDateTime - RecordData.RecordData.MinDateTime;
+                long xAxisOffsetTicks = (long)(recordLength.Ticks * xAxisOffsetPercent);
                 DateTime rangeMin = RecordData.RecordData.MinDateTime.AddTicks(-xAxisOffsetTicks);
                 DateTime rangeMax = RecordData.RecordData.MaxDateTime.AddTicks(xAxisOffsetTicks);
                 DateTime realMin = rangeMin;

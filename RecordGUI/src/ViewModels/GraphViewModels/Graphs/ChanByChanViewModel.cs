@@ -181,10 +181,10 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
         /// </summary>
         public void Print(UserControl chanByChanView)
         {            
-            ReportCharts reportAIO = GetPreperedReport(chanByChanView);
-            if (reportAIO != null)
+            ReportCharts report = GetPreparedReport(chanByChanView);
+            if (report != null)
             {
-                reportAIO.Show();
+                report.Show();
             }
         }
 
@@ -194,12 +194,12 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
         /// </summary>
         public void ExportToPdf(UserControl chanByChanView)
         {
-            ReportCharts reportAIO = GetPreperedReport(chanByChanView);
-            if (reportAIO != null)
+            ReportCharts report = GetPreparedReport(chanByChanView);
+            if (report != null)
             {
                 try
                 {
-                    reportAIO.ExportToAdobe(System.IO.Path.GetDirectoryName(RecordData.SourceFileName),System.IO.Path.GetFileNameWithoutExtension(RecordData.SourceFileName) + "_graphs");
+                    report.ExportToAdobe(System.IO.Path.GetDirectoryName(RecordData.SourceFileName),System.IO.Path.GetFileNameWithoutExtension(RecordData.SourceFileName) + "_graphs");
                 }
                 catch (System.IO.IOException ex)
                 {
@@ -212,13 +212,13 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
 
 
 
-        private ReportCharts GetPreperedReport(UserControl chanByChanView)
+        private ReportCharts GetPreparedReport(UserControl chanByChanView)
         {
-            var listBox = chanByChanView.FindName("ChanByChanItems");
+            var itemsElement = chanByChanView.FindName("ChanByChanItems");
             ItemsControl itemsControl = null;
-            if (listBox != null && listBox is ItemsControl)
+            if (itemsElement != null && itemsElement is ItemsControl)
             {
-                itemsControl = (ItemsControl)listBox;
+                itemsControl = (ItemsControl)itemsElement;
             }
             else
             {
@@ -240,17 +240,17 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
                         presenter = container as ContentPresenter;
                         var itemTemplate = presenter.ContentTemplate;
 
-                        var itemIsVisibleVisibility = itemTemplate.FindName("ChanName", presenter);
-                        if (itemIsVisibleVisibility != null && itemIsVisibleVisibility is TextBlock)
+                        var chanNameElement = itemTemplate.FindName("ChanName", presenter);
+                        if (chanNameElement != null && chanNameElement is TextBlock)
                         {
-                            chanTitle = (itemIsVisibleVisibility as TextBlock).Text;
+                            chanTitle = (chanNameElement as TextBlock).Text;
                         }
 
                         var graphItemPanel = itemTemplate.FindName("GraphItemPanel", presenter);
                         if (graphItemPanel != null && graphItemPanel is SciChartSurface)
                         {
-                            SciChartSurface sciChartGaphItem = graphItemPanel as SciChartSurface;                            
-                            listReportData.Add(new ReportChartDataObject(chanTitle, Turtle.ControlLibrary.Graphs.GraphImageConverter.ImageWpfToGDI(sciChartGaphItem.ExportToBitmapSource())));
+                            SciChartSurface sciChartGraphItem = graphItemPanel as SciChartSurface;                            
+                            listReportData.Add(new ReportChartDataObject(chanTitle, Turtle.ControlLibrary.Graphs.GraphImageConverter.ImageWpfToGDI(sciChartGraphItem.ExportToBitmapSource())));
                         }
                     }
                     

@@ -31,8 +31,8 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Templates
 
         #region ////////// Events ///////////////////////////////////////////////////////////////////
 
-        public System.Action CloseLoadTemleteDialogEvent;
-        public System.Action<AllInOneTemplateModel> LoadedTempleteEvent;
+        public System.Action CloseLoadTemplateDialogEvent;
+        public System.Action<AllInOneTemplateModel> LoadedTemplateEvent;
 
         #endregion ////////// Events ///////////////////////////////////////////////////////////////////
 
@@ -123,12 +123,12 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Templates
         {
             ApplyCommnad = new RelayCommand(o =>
             {
-                CloseLoadTemleteDialogEvent?.Invoke();
-                LoadedTempleteEvent?.Invoke(AllInOneTemplateModel);
+                CloseLoadTemplateDialogEvent?.Invoke();
+                LoadedTemplateEvent?.Invoke(AllInOneTemplateModel);
             });
             CloseDialogCommnad = new RelayCommand(o =>
             {
-                CloseLoadTemleteDialogEvent?.Invoke();
+                CloseLoadTemplateDialogEvent?.Invoke();
             });
             BrowseCommnad = new RelayCommand(Browse);
 

@@ -22,8 +22,8 @@ namespace Melvitia.Record.RecordGUI.Views.GraphViews.Graphs
 
             if ( isOnlyBinar )
             {
-                RowDefinition_2.Height = new GridLength(1.0, GridUnitType.Auto);
-                RowDefinition_3.Height = new GridLength(1.0, GridUnitType.Star);
+                analogRow.Height = new GridLength(1.0, GridUnitType.Auto);
+                binarRow.Height = new GridLength(1.0, GridUnitType.Star);
             }
         }
     }

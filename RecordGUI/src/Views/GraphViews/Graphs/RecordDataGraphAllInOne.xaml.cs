@@ -28,9 +28,9 @@ namespace Melvitia.Record.RecordGUI.Views.GraphViews.Graphs
                 this.tbxRangeTo.GotKeyboardFocus += (sender, e) => { if (tbxRangeTo != null) tbxRangeTo.SelectAll(); };
             }
 
-            if (tbxRangeTo2 != null)
+            if (tbxRangeFrom != null)
             {
-                this.tbxRangeTo2.GotKeyboardFocus += (sender, e) => { if (tbxRangeTo2 != null) tbxRangeTo2.SelectAll(); };
+                this.tbxRangeFrom.GotKeyboardFocus += (sender, e) => { if (tbxRangeFrom != null) tbxRangeFrom.SelectAll(); };
             }
         }
     }
