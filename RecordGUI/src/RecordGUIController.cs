@@ -439,8 +439,7 @@ namespace Melvitia.Record.RecordGUI
             graphAllInOneTools.Add(toolCopyToClip);
 
             // export and report
-            var toolExportAndReport = exportAndReportToolVM;
-            graphAllInOneTools.Add(toolExportAndReport);
+            graphAllInOneTools.Add(exportAndReportToolVM);
 
             // show rollover
             var toolAllInOneRollover = new ToolToggleButtonViewModel(toolAllInOneRolloverBtn, toolAllInOneRolloverBtnSel,
@@ -527,8 +526,7 @@ namespace Melvitia.Record.RecordGUI
             graphChanByChanTools.Add(toolChanByChanCopyToClip);
 
             // export and report
-            var toolChanByChanExportAndReport = exportAndReportToolVM;
-            graphChanByChanTools.Add(toolChanByChanExportAndReport);
+            graphChanByChanTools.Add(exportAndReportToolVM);
 
             // show rollover
             graphChanByChanTools.Add(toolAllInOneRollover);

@@ -90,7 +90,7 @@ namespace ElleRa.API.Common
         public static ApiItem Common(HttpMethod httpMethod, string serverURL, string actionApi, object body, string token)
         {
             var httpRequestMessage = new HttpRequestMessage();
-            httpRequestMessage.Method = new HttpMethod(httpMethod.Method);
+            httpRequestMessage.Method = httpMethod;
             httpRequestMessage.RequestUri = new System.Uri(serverURL + actionApi);
 
             if (token != null)
@@ -106,7 +106,7 @@ namespace ElleRa.API.Common
 
             var result = client.SendAsync(httpRequestMessage).Result;
 
-            var apiItem = new ApiItem
+            return new ApiItem
             {
                 MethodType = httpMethod.Method,
                 MethodName = actionApi,
@@ -117,8 +117,6 @@ namespace ElleRa.API.Common
                     Data = result.Content.ReadAsStringAsync().Result
                 }
             };
-
-            return apiItem;
         }
     }
 }

@@ -35,7 +35,7 @@ namespace Melvitia.Record.RecordGUI.Models.Commeter
         {
             Header commeterHeader = new Header();
             commeterHeader.Device = new Device(RecordData.Devices.LastOrDefault());
-            commeterHeader.Device.ModelName = VisionData.DeviceTypesNames.GetName((UInt16)commeterHeader.Device.Kind);
+            commeterHeader.Device.ModelName = VisionData.DeviceTypesNames.GetName(commeterHeader.Device.Kind);
             commeterHeader.Device.MergeDevices = RecordData.Devices.Select(s=>s.Id).ToList<int>();
             commeterHeader.Device.Columns.Add(new DateTimeColumn());
             UInt32 helpCounter = 0;           

@@ -8,6 +8,7 @@ using Melvitia.Reports;
 using Melvitia.Reports.Code.Final.Common.Settings;
 using Melvitia.ReadWriteCsv;
 using Microsoft.Win32;
+using Melvitia.Record.RecordGUI.Constants;
 
 
 namespace Melvitia.Record.RecordGUI.ViewModels.ExportAndReportViewModels
@@ -58,7 +59,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.ExportAndReportViewModels
             ExportTableToPDFCommand = new RelayCommand(o =>
             {
                 var countPages = (
-                    (int)(exportAndReportWrapper.RecordData.FilteredRecordData.CountColumns < 5
+                    (exportAndReportWrapper.RecordData.FilteredRecordData.CountColumns < 5
                     ? 1
                     : exportAndReportWrapper.RecordData.FilteredRecordData.CountColumns / 5) *
                     (exportAndReportWrapper.RecordData.FilteredRecordData.CountRows / 40));
@@ -74,7 +75,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.ExportAndReportViewModels
             ExportTableToXLSCommand = new RelayCommand(o =>
             {
                 var countPages = (
-                    (int)(exportAndReportWrapper.RecordData.FilteredRecordData.CountColumns < 5
+                    (exportAndReportWrapper.RecordData.FilteredRecordData.CountColumns < 5
                     ? 1
                     : exportAndReportWrapper.RecordData.FilteredRecordData.CountColumns / 5) *
                     (exportAndReportWrapper.RecordData.FilteredRecordData.CountRows / 40));
@@ -94,7 +95,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.ExportAndReportViewModels
                 var fileDialog = new SaveFileDialog()
                 {
                     InitialDirectory = Path.GetDirectoryName(exportAndReportWrapper.RecordData.SourceFileName),
-                    FileName = Path.GetFileNameWithoutExtension(exportAndReportWrapper.RecordData.SourceFileName) + "_table",
+                    FileName = Path.GetFileNameWithoutExtension(exportAndReportWrapper.RecordData.SourceFileName) + "_" + StrConst.EXPORT_TABLE_FILE_SUFFIX,
                     DefaultExt = "csv",
                     Filter = string.Format("{0} (*.csv)|*.csv", StrLocal.FixCSVFiles)
                 };
@@ -164,7 +165,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.ExportAndReportViewModels
                             {
                                 reportStatsManager.ExportToAdobe(
                                     Path.GetDirectoryName(exportAndReportWrapper.RecordData.SourceFileName),
-                                    Path.GetFileNameWithoutExtension(exportAndReportWrapper.RecordData.SourceFileName) + "_stat");
+                                    Path.GetFileNameWithoutExtension(exportAndReportWrapper.RecordData.SourceFileName) + "_" + StrConst.EXPORT_STATISTICS_FILE_SUFFIX);
                             }
                             catch (IOException exception)
                             {
@@ -208,7 +209,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.ExportAndReportViewModels
                             {
                                 reportStatsManager.ExportToExcel(
                                     Path.GetDirectoryName(exportAndReportWrapper.RecordData.SourceFileName),
-                                    Path.GetFileNameWithoutExtension(exportAndReportWrapper.RecordData.SourceFileName) + "_stat");
+                                    Path.GetFileNameWithoutExtension(exportAndReportWrapper.RecordData.SourceFileName) + "_" + StrConst.EXPORT_STATISTICS_FILE_SUFFIX);
                             }
                             catch (IOException exception)
                             {
@@ -260,7 +261,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.ExportAndReportViewModels
                         {
                             reportManager.ExportToExcel(
                                 Path.GetDirectoryName(exportAndReportWrapper.RecordData.SourceFileName),
-                                Path.GetFileNameWithoutExtension(exportAndReportWrapper.RecordData.SourceFileName) + "_table");
+                                Path.GetFileNameWithoutExtension(exportAndReportWrapper.RecordData.SourceFileName) + "_" + StrConst.EXPORT_TABLE_FILE_SUFFIX);
                         }
                         catch (IOException exception)
                         {
@@ -303,7 +304,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.ExportAndReportViewModels
                         {
                             reportManager.ExportToAdobe(
                                 Path.GetDirectoryName(exportAndReportWrapper.RecordData.SourceFileName),
-                                Path.GetFileNameWithoutExtension(exportAndReportWrapper.RecordData.SourceFileName) + "_table");
+                                Path.GetFileNameWithoutExtension(exportAndReportWrapper.RecordData.SourceFileName) + "_" + StrConst.EXPORT_TABLE_FILE_SUFFIX);
                         }
                         catch (IOException exception)
                         {

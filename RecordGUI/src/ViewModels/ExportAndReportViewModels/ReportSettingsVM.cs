@@ -19,6 +19,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms;
 using System.Windows.Markup;
+using Melvitia.Record.RecordGUI.Constants;
 
 namespace Melvitia.Record.RecordGUI.ViewModels.ExportAndReportViewModels
 {
@@ -274,7 +275,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.ExportAndReportViewModels
                 DateTime end = EndDate.Add(EndTime);
                 if (start > end) end = start.AddSeconds(1);
                 // to create temporary image
-                object container = exportAndReportWrapper.GoToGraphsByChan.Invoke(start, end).FindName("ChanByChanItems");
+                object container = exportAndReportWrapper.GoToGraphsByChan.Invoke(start, end).FindName(StrConst.FixNameChanByChanItems);
                 ItemsControl itemsControl = null;
                 if (container != null)
                     if (container is ItemsControl)
@@ -288,7 +289,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.ExportAndReportViewModels
                     if (dependency is ContentPresenter)
                     {
                         contentPresenter = dependency as ContentPresenter;
-                        object GraphItemPanel = contentPresenter.ContentTemplate.FindName("GraphItemPanel", contentPresenter);
+                        object GraphItemPanel = contentPresenter.ContentTemplate.FindName(StrConst.FixNameGraphItemPanel, contentPresenter);
                         if (GraphItemPanel != null)
                             if (GraphItemPanel is SciChartSurface)
                             {

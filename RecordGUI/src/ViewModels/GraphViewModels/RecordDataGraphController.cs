@@ -142,7 +142,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels
       }
       else if (aChannel is BinaryChannel) //binar ch.
       {
-        return (aChannel as BinaryChannel).ToString();
+        return aChannel.ToString();
       }
 
       //else //other ch.

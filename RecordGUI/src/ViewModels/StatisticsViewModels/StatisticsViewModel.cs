@@ -203,10 +203,8 @@ namespace Melvitia.Record.RecordGUI.ViewModels.StatisticsViewModels
 
             string channelName = $"{channel.Description} {channel.SignalName}";
 
-            var binStatCh = new BinaryStatisticsChannel(channelName, channel.StateHTitle, channel.StateLTitle
-                , timeSpanOn, timeSpanOff, timeSpanInt, cntChangesOn, cntChangesOff, cntInt);          
-
-            return binStatCh;
+            return new BinaryStatisticsChannel(channelName, channel.StateHTitle, channel.StateLTitle
+                , timeSpanOn, timeSpanOff, timeSpanInt, cntChangesOn, cntChangesOff, cntInt);
         }
 
         private AnalogStatisticsChannel ComputeAnalogChannel(int colIdx, CommonModel commonModel, DateTime? from = null, DateTime? to = null)
@@ -307,10 +305,8 @@ namespace Melvitia.Record.RecordGUI.ViewModels.StatisticsViewModels
 
             string channelName = $"{channel.Description} {channel.QuantityName} {channel.QuantityUnit}";
 
-            var analogStatChannel = new AnalogStatisticsChannel(channelName, channel.QuantityDecs, isError,
+            return new AnalogStatisticsChannel(channelName, channel.QuantityDecs, isError,
                 isAllOnlyError, sampRateChange, countOfActSamples, min, max, avg, mktValue, stdValue);
-
-            return analogStatChannel;
         }
 
         private void ComputeMKT(float newValue, uint count, ref double mkt)

@@ -94,7 +94,7 @@ namespace Melvitia.Record.RecordGUI.Views.DataGridViews
                 this.mainPnl.Children.Clear();
 
                 var style = new Style();
-                style.TargetType = new DataGridColumnHeader().GetType();
+                style.TargetType = typeof(DataGridColumnHeader);
 
                 style.Setters.Add(new Setter(DataGridColumnHeader.BackgroundProperty, this.HeaderBackground));
 
@@ -107,7 +107,7 @@ namespace Melvitia.Record.RecordGUI.Views.DataGridViews
                 style.Setters.Add(new Setter(DataGridColumnHeader.BorderThicknessProperty, new Thickness(0, 0, 1, 0)));
 
                 new AsyncVirtualizingCollection<IDictionary<string, object>>(
-                    new CellProvider((List<object[]>)DataOfDataGrid.Data), 500, 60000);
+                    new CellProvider(DataOfDataGrid.Data), 500, 60000);
 
                 object obj = System.Windows.Application.Current.TryFindResource("BaseColor");
 

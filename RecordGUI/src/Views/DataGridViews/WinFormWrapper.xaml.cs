@@ -489,7 +489,7 @@ namespace Melvitia.Record.RecordGUI.Views.DataGridViews
                 graphics.DrawRectangle(Pens.Black, rectLowBattery);
 
                 sample = value as SpecialULSample;
-                isGsmError = (value as SpecialULSample).IsModemErr;
+                isGsmError = sample.IsModemErr;
                 using (var foreBrush = new SolidBrush(cellStyle.ForeColor))
                     graphics.DrawString(sample.ActionText, cellStyle.Font, foreBrush,
                         new RectangleF(left, top, 100, 15));

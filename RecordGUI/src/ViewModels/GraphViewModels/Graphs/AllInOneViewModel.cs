@@ -29,6 +29,7 @@ using Melvitia.Record.RecordGUI.Views.GraphViews;
 using Melvitia.Record.RecordGUI.Views.GraphViews.Settings;
 using Melvitia.Record.RecordGUI.Views.GraphViews.Templates;
 using Microsoft.Win32;
+using Melvitia.Record.RecordGUI.Constants;
 
 namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
 {
@@ -390,8 +391,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
 
             this.FilterViewModel = filterViewModel;
 
-            MelvitiaTheme theme = new MelvitiaTheme();
-            ThemeManager.AddTheme("Melvitia", theme);
+            ThemeManager.AddTheme(StrConst.FixThemeMelvitia, new MelvitiaTheme());
 
             isDialogPanelVisible = false;
             PrintDialogScrollBarVisibility = ScrollBarVisibility.Auto;
@@ -427,7 +427,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
                 {
                     if (cs.RenderSeries != null)
                     {
-                        anySeriesOnY2Axis = anySeriesOnY2Axis || (cs.RenderSeries.YAxisId == "y2ax");
+                        anySeriesOnY2Axis = anySeriesOnY2Axis || (cs.RenderSeries.YAxisId == StrConst.FixLineY2AxisId);
                     }
                 }
             }
@@ -437,7 +437,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
                 {
                     if (cs.RenderSeries != null)
                     {
-                        anySeriesOnY2Axis = anySeriesOnY2Axis || (cs.RenderSeries.YAxisId == "y2ax");
+                        anySeriesOnY2Axis = anySeriesOnY2Axis || (cs.RenderSeries.YAxisId == StrConst.FixLineY2AxisId);
                     }
                 }
             }
@@ -707,10 +707,10 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
                     #region rollover marker style
                     // Rollover marker setup
                     var pathEllipse = new FrameworkElementFactory(typeof(Ellipse));
-                    pathEllipse.Name = "Ellipse";
-                    pathEllipse.SetResourceReference(Shape.StrokeProperty, "AllInOneRolloverLineColor");
+                    pathEllipse.Name = StrConst.FixElemNameEllipse;
+                    pathEllipse.SetResourceReference(Shape.StrokeProperty, StrConst.FixElemPropAllInOneRolloverLineColor);
                     pathEllipse.SetValue(Shape.StrokeThicknessProperty, 1.0);
-                    pathEllipse.SetResourceReference(Shape.FillProperty, "AllInOneRolloverLineColor");
+                    pathEllipse.SetResourceReference(Shape.FillProperty, StrConst.FixElemPropAllInOneRolloverLineColor);
                     pathEllipse.SetValue(Ellipse.WidthProperty, 6.0);
                     pathEllipse.SetValue(Ellipse.HeightProperty, 6.0);
 
@@ -736,7 +736,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
                         rs.SeriesColor = GraphLineColors.GetLineColor(analogIncrementor);
                         analogIncrementor++;
                     }
-                    rs.YAxisId = "yax";
+                    rs.YAxisId = StrConst.FixLineYAxisId;
 
                     rs.IsDigitalLine = item.IsBinar;
 
@@ -892,7 +892,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
             foreach (IChartSeriesViewModel cs in AnalogViewModel.ItemVM.SeriesViewModels)
             {
                 ChannelTemplateModel channelTemplate = new ChannelTemplateModel();
-                channelTemplate.HasSecondYAxis = cs.RenderSeries.YAxisId != "yax";
+                channelTemplate.HasSecondYAxis = cs.RenderSeries.YAxisId != StrConst.FixLineYAxisId;
                 Color c = cs.RenderSeries.SeriesColor;
                 channelTemplate.Color = String.Format("#{0:X2}{1:X2}{2:X2}{3:X2}", c.A, c.R, c.G, c.B);
                 channelTemplate.Thickness = cs.RenderSeries.StrokeThickness;
@@ -1003,7 +1003,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
                             }
                             if (ct.HasSecondYAxis.HasValue)
                             {
-                                cs.RenderSeries.YAxisId = ct.HasSecondYAxis.Value ? "y2ax" : "yax";
+                                cs.RenderSeries.YAxisId = ct.HasSecondYAxis.Value ? StrConst.FixLineY2AxisId : StrConst.FixLineYAxisId;
                             }
                             SolidColorBrush scb = ct.GetColor();
                             if (scb != null)

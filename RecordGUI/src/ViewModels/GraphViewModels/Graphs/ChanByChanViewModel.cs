@@ -24,6 +24,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Melvitia.Turtle.ControlLibrary.Colors.Graph;
 using System.Windows.Threading;
+using Melvitia.Record.RecordGUI.Constants;
 
 namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
 {
@@ -66,8 +67,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
             this.mainDispatcher = aMainDispatcher;
             this.FilterViewModel = filterViewModel;
 
-            MelvitiaTheme theme = new MelvitiaTheme();
-            ThemeManager.AddTheme("Melvitia", theme);
+            ThemeManager.AddTheme(StrConst.FixThemeMelvitia, new MelvitiaTheme());
             scrollBarSeriesData = new XyDataSeries<DateTime, double>();
         }
 
@@ -91,7 +91,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
                     chanByChanRenderSeries.PaletteProvider = item.AlarmProvider;
                     chanByChanRenderSeries.IsDigitalLine = item.IsBinar;
                     chanByChanRenderSeries.SeriesColor = Colors.Blue;
-                    chanByChanRenderSeries.YAxisId = "yax";
+                    chanByChanRenderSeries.YAxisId = StrConst.FixLineYAxisId;
                     ChartSeriesViewModel seriesVM = new ChartSeriesViewModel(item.Data, chanByChanRenderSeries);
                     itemVM = new GraphItemViewModel(GraphSettingsData);
 
@@ -104,7 +104,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
                         chanByChanRenderSeriesMin.DataSeries = item.Data;
                         chanByChanRenderSeriesMin.IsDigitalLine = false;
                         chanByChanRenderSeriesMin.SeriesColor = Colors.Gray;
-                        chanByChanRenderSeriesMin.YAxisId = "yax";
+                        chanByChanRenderSeriesMin.YAxisId = StrConst.FixLineYAxisId;
                         chanByChanRenderSeriesMin.IsVisible = false;
 
                         ChartSeriesViewModel seriesVMMin = new ChartSeriesViewModel(item.DataMin, chanByChanRenderSeriesMin);
@@ -117,7 +117,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
                         chanByChanRenderSeriesMax.DataSeries = item.Data;
                         chanByChanRenderSeriesMax.IsDigitalLine = false;
                         chanByChanRenderSeriesMax.SeriesColor = Colors.Gray;
-                        chanByChanRenderSeriesMax.YAxisId = "yax";
+                        chanByChanRenderSeriesMax.YAxisId = StrConst.FixLineYAxisId;
                         chanByChanRenderSeriesMax.IsVisible = false;
                         ChartSeriesViewModel seriesVMMax = new ChartSeriesViewModel(item.DataMax, chanByChanRenderSeriesMax);
                         itemVM.MaxLine = seriesVMMax;
@@ -199,7 +199,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
             {
                 try
                 {
-                    report.ExportToAdobe(System.IO.Path.GetDirectoryName(RecordData.SourceFileName),System.IO.Path.GetFileNameWithoutExtension(RecordData.SourceFileName) + "_graphs");
+                    report.ExportToAdobe(System.IO.Path.GetDirectoryName(RecordData.SourceFileName),System.IO.Path.GetFileNameWithoutExtension(RecordData.SourceFileName) + "_" + StrConst.EXPORT_GRAPHS_FILE_SUFFIX);
                 }
                 catch (System.IO.IOException ex)
                 {
@@ -214,7 +214,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
 
         private ReportCharts GetPreparedReport(UserControl chanByChanView)
         {
-            var itemsElement = chanByChanView.FindName("ChanByChanItems");
+            var itemsElement = chanByChanView.FindName(StrConst.FixNameChanByChanItems);
             ItemsControl itemsControl = null;
             if (itemsElement != null && itemsElement is ItemsControl)
             {
@@ -240,13 +240,13 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
                         presenter = container as ContentPresenter;
                         var itemTemplate = presenter.ContentTemplate;
 
-                        var chanNameElement = itemTemplate.FindName("ChanName", presenter);
+                        var chanNameElement = itemTemplate.FindName(StrConst.FixNameChanName, presenter);
                         if (chanNameElement != null && chanNameElement is TextBlock)
                         {
                             chanTitle = (chanNameElement as TextBlock).Text;
                         }
 
-                        var graphItemPanel = itemTemplate.FindName("GraphItemPanel", presenter);
+                        var graphItemPanel = itemTemplate.FindName(StrConst.FixNameGraphItemPanel, presenter);
                         if (graphItemPanel != null && graphItemPanel is SciChartSurface)
                         {
                             SciChartSurface sciChartGraphItem = graphItemPanel as SciChartSurface;                            

@@ -22,6 +22,7 @@ using Melvitia.Record.RecordGUI.Models;
 using Melvitia.Record.RecordGUI.Models.GraphModels;
 using Melvitia.Record.RecordGUI.Views.GraphViews.Graphs;
 using Melvitia.Record.RecordGUI.Resources;
+using Melvitia.Record.RecordGUI.Constants;
 using Image = System.Drawing.Image;
 using Size = System.Windows.Size;
 using Point = System.Windows.Point;
@@ -332,8 +333,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
 				binarSurface.ExportToBitmapSource();
 			}
 
-			Image imageToPrint = null;
-			imageToPrint = this.CreateImageToPrint();
+			Image imageToPrint = this.CreateImageToPrint();
 
 			using (ReportImages report = new ReportImages())
 			{
@@ -386,7 +386,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
 				report.SetupPages.PaperHeight = 297;
 				report.SetupPages.Landscape = this.ExportIsLandscape;
 
-				report.ExportToAdobe(folder, fileName + "_" + "graph");
+				report.ExportToAdobe(folder, fileName + "_" + StrConst.EXPORT_GRAPH_FILE_SUFFIX);
 			}
 
 			if (imageToExport != null)
@@ -416,10 +416,10 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
 			this.PreviewModel.Printers.Clear();
 			foreach (var item in this.PreviewModel.Server.GetPrintQueues(new[] { EnumeratedPrintQueueTypes.Local, EnumeratedPrintQueueTypes.Connections }))
 			{
-				this.PreviewModel.Printers.Add(item as PrintQueue);
-				if (this.PreviewModel.Server.DefaultPrintQueue.FullName == (item as PrintQueue).FullName)
+				this.PreviewModel.Printers.Add(item);
+				if (this.PreviewModel.Server.DefaultPrintQueue.FullName == item.FullName)
 				{
-					this.PreviewModel.SelectedPrinter.Queue = item as PrintQueue;
+					this.PreviewModel.SelectedPrinter.Queue = item;
 					this.PreviewModel.SelectedPrinter.Queue.Refresh();
 					this.UpdateSelectedPrinterProperties();
 				}
@@ -484,8 +484,8 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
 			printInfoModel.FileNameVisible = aRecordData.VisionData.ReportModel.ShowFileName;
 			printInfoModel.RecordIntervalInfo = String.Format(
 				StrLocal.FmtRecGUIRecordInterval,
-				aRecordData.RecordData.MinDateTime.ToString("dd.MM.yyyy HH:mm:ss"),
-				aRecordData.RecordData.MaxDateTime.ToString("dd.MM.yyyy HH:mm:ss"));
+				aRecordData.RecordData.MinDateTime.ToString(StrConst.FixDateTimeFormat),
+				aRecordData.RecordData.MaxDateTime.ToString(StrConst.FixDateTimeFormat));
 
 			// ChartInfo
 			if (aSettings == null)
@@ -597,7 +597,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
 				Double width = Convert.ToDouble(widthNode.InnerText) / 1000.0;
 				Double height = Convert.ToDouble(heightNode.InnerText) / 1000.0;
 
-				return String.Format(" ({0} x {1})", width, height);
+				return String.Format(StrConst.FmtSizeInfo, width, height);
 			}
 			catch (Exception)
 			{
@@ -615,7 +615,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
 				document.Load(stream);
 				XmlNamespaceManager nsmgr = new XmlNamespaceManager(document.NameTable);
 				nsmgr.AddNamespace(document.DocumentElement.Prefix, document.DocumentElement.NamespaceURI);
-				XmlNodeList nl = document.SelectNodes("//psf:Feature[@name='psk:PageMediaSize']/psf:Option", nsmgr);
+				XmlNodeList nl = document.SelectNodes(StrConst.FixXmlNodesPathOption, nsmgr);
 
 				this.PreviewModel.SelectedPrinter.PaperSizes.Clear();
 				foreach (XmlNode node in nl)
@@ -623,7 +623,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
 					try
 					{
 						String pageMediaSizeName = node.Attributes[0].Value;
-						if (pageMediaSizeName.Contains("psk:"))
+						if (pageMediaSizeName.Contains(StrConst.FixXmlNodeISONameStrPattern))
 						{
 							pageMediaSizeName = pageMediaSizeName.Substring(4);
 						}
@@ -632,14 +632,14 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
 						if (paperFormat != PageMediaSizeName.Unknown)
 						{
 							// Получаем дополнительные данные - размеры страницы
-							XmlNodeList sizeNodes = node.SelectNodes("descendant::psf:ScoredProperty", nsmgr);
+							XmlNodeList sizeNodes = node.SelectNodes(StrConst.FixXmlNodesPathScoredProperty, nsmgr);
 							String sizeData = String.Empty;
 							if (sizeNodes.Count == 2)
 							{
 								sizeData = this.CreateSizeInfo(sizeNodes[0], sizeNodes[1]);
 							}
 
-							XmlNode valueNode = node.SelectSingleNode("descendant::psf:Property/psf:Value", nsmgr);
+							XmlNode valueNode = node.SelectSingleNode(StrConst.FixXmlNodePathPropertyValue, nsmgr);
 							
 							PrintTicket currentTicket = this.PreviewModel.SelectedPrinter.Queue.UserPrintTicket;
 

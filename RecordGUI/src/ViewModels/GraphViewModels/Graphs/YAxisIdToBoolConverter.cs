@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Windows.Data;
+using Melvitia.Record.RecordGUI.Constants;
 
 namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
 {
@@ -11,12 +12,12 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Graphs
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return (value as string) == "y2ax";
+            return (value as string) == StrConst.FixLineY2AxisId;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return (bool)value ? "y2ax" : "yax";
+            return (bool)value ? StrConst.FixLineY2AxisId : StrConst.FixLineYAxisId;
         }
     }
 }

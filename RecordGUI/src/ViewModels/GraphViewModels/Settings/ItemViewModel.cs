@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Melvitia.GUICompoment.MVVMCommon;
 using Melvitia.Record.RecordGUI.Models.GraphModels;
+using Melvitia.Record.RecordGUI.Constants;
 
 namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Settings
 {
@@ -16,7 +17,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Settings
         {
             if (aGraphSettingsData == null)
             {
-                throw new ArgumentException("Data model of chart settings must be initialized.");
+                throw new ArgumentException(StrConst.FixExceptGraphSettingsDataNull);
             }
             GraphSettingsData = aGraphSettingsData;
             this.Visible = Visibility.Visible;

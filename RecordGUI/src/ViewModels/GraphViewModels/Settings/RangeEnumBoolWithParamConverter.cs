@@ -43,8 +43,7 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Settings
             {
                 try
                 {
-                    object parameterValue = Enum.Parse(targetType, "0");
-                    return parameterValue;
+                    return Enum.Parse(targetType, "0");
                 }
                 catch (Exception ex)
                 {

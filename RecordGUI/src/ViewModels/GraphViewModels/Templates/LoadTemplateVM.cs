@@ -18,6 +18,7 @@ using Melvitia.Record.RecordGUI.Views.GraphViews.Settings;
 using Melvitia.Turtle.ControlLibrary.Graphs;
 using Abt.Controls.SciChart;
 using System.Windows.Media;
+using Melvitia.Record.RecordGUI.Constants;
 
 namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Templates
 {
@@ -150,9 +151,9 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Templates
             {
                 try
                 {
-                    AllInOneTemplateModel template = new AllInOneTemplateModel();
+                    AllInOneTemplateModel template;
 
-                    var serializer = new XmlSerializer(template.GetType());
+                    var serializer = new XmlSerializer(typeof(AllInOneTemplateModel));
                     using (StreamReader reader = new StreamReader(file.FullName))
                     {
                         template = (AllInOneTemplateModel)serializer.Deserialize(reader);
@@ -191,13 +192,13 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Templates
                 {
                     var currentChannelTemplate = AllInOneTemplateModel.AnalogChannelTemplates[index];
                     chanTemplVM.HasSecondYAxis = currentChannelTemplate.HasSecondYAxis ??
-                                               (renderSeriesViewModel.RenderSeries.YAxisId != "yax");
+                                               (renderSeriesViewModel.RenderSeries.YAxisId != StrConst.FixLineYAxisId);
                     chanTemplVM.Color = currentChannelTemplate.GetColor() ?? new SolidColorBrush(renderSeriesViewModel.RenderSeries.SeriesColor);
                     chanTemplVM.Thickness = currentChannelTemplate.Thickness ?? renderSeriesViewModel.RenderSeries.StrokeThickness;
                 }
                 else
                 {
-                    chanTemplVM.HasSecondYAxis = (renderSeriesViewModel.RenderSeries.YAxisId != "yax");
+                    chanTemplVM.HasSecondYAxis = (renderSeriesViewModel.RenderSeries.YAxisId != StrConst.FixLineYAxisId);
                     chanTemplVM.Color = new SolidColorBrush(renderSeriesViewModel.RenderSeries.SeriesColor);
                     chanTemplVM.Thickness = renderSeriesViewModel.RenderSeries.StrokeThickness;
                 }
@@ -245,9 +246,9 @@ namespace Melvitia.Record.RecordGUI.ViewModels.GraphViewModels.Templates
                 {
 
 
-                    AllInOneTemplateModel tempModel = new AllInOneTemplateModel();
+                    AllInOneTemplateModel tempModel;
 
-                    var serializer = new XmlSerializer(tempModel.GetType());
+                    var serializer = new XmlSerializer(typeof(AllInOneTemplateModel));
                     using (StreamReader reader = new StreamReader(filePath))
                     {
                         tempModel = (AllInOneTemplateModel)serializer.Deserialize(reader);

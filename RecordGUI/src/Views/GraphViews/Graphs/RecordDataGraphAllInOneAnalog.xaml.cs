@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using Melvitia.Record.RecordGUI.Constants;
 
 namespace Melvitia.Record.RecordGUI.Views.GraphViews.Graphs
 {
@@ -29,7 +30,7 @@ namespace Melvitia.Record.RecordGUI.Views.GraphViews.Graphs
 
             for (int i = 0; i < itemVM.ItemVM.SeriesViewModels.Count; i++)
             {
-                if(itemVM.ItemVM.SeriesViewModels[i].RenderSeries.YAxisId == "y2ax")
+                if(itemVM.ItemVM.SeriesViewModels[i].RenderSeries.YAxisId == StrConst.FixLineY2AxisId)
                 {
                     itemVM.GraphSettingsData.GraphAllInOneSettings.SharedSecondYAxisVisibility = Visibility.Visible;
                     return;
